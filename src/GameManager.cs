@@ -326,7 +326,7 @@ public class GameManager : MonoBehaviour
         return (int)m_achievementNum[(int) type];
     }
 
-    public void AddAchievemetnNum(AchievementType type, float num)
+    public void AddAchievemetnNum(AchievementType type, float num = 1)
     {
         // Counts only in Endless mode, or when no UImgr exists.
         if (UImgr.instance != null && UImgr.instance.currentLevelType != LevelType.Endless)

@@ -164,7 +164,7 @@ public class GuideUI : MonoBehaviour {
             _dialguePlayers[role._headId].SetActive(true);
             _curAnimator = _dialguePlayers[role._headId].GetComponent<Animator>();
             _curAnimator.SetInteger("Action", role._actionId);
-            if (role._headDirction == TalkContext.HeadDirction.Left)
+            if (role._headDirction == TalkContext.HEAD_DIRECTION.LEFT)
             {
                 // Left goes to _dirctionTrans[0]; every other direction goes to [1].
                 _dialguePlayers[role._headId].transform.parent = _dirctionTrans[0].transform;

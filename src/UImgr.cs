@@ -1364,7 +1364,7 @@ public class UImgr : MonoBehaviour
     /// </summary>
     /// <param name="type">计算方式</param>
     /// <returns></returns>
-    public int GetCurTotalPower(CurTypeOfPower type)
+    public int GetCurTotalPower(CurTypeOfPower type = CurTypeOfPower.None)
     {
         int tempcountpower = 0;
         int playerpospower = 0;

@@ -7,7 +7,7 @@ public class VideoPlayManager : MonoBehaviour {
     static string SAVE_VIDEO = "video";
 
     /// <summary>
-    /// Index 0 is 0, so a position of 0 gets no views once counts apply.
+    /// Index 0 is 0, so a position of 0 gets no views.
     /// </summary>
     static int[] MAX_NUM_EVERY = { 0, 10, 10, 10, 10, 10, 10, 10, 10, 10 };
     //编辑器测试使用
@@ -95,22 +95,26 @@ public class VideoPlayManager : MonoBehaviour {
     /// <returns></returns>
     static public int GetPanelRemainVideoTimes(int pos)
     {
-        return 100;
+        // A negative (panel) position uses the slot of its absolute value.
+        return remainNum[Mathf.Abs(pos)];
     }
 
     static private void ReduceRemainTimes(int pos)
     {
+        remainNum[Mathf.Abs(pos)]--;
+        SaveData();
     }
 
     static public void ClearData()
     {
-        // remainNum shares the MAX_NUM_EVERY array, so changing one entry changes both.
-        remainNum = MAX_NUM_EVERY;
+        remainNum = (int[])MAX_NUM_EVERY.Clone();
         SaveData();
     }
 
     static void SaveData()
     {
+        // Saved as comma-separated counts, index = position.
+        PlayerPrefs.SetString(SAVE_VIDEO, string.Join(",", remainNum));
     }
 
     void ReadData()
@@ -119,7 +123,11 @@ public class VideoPlayManager : MonoBehaviour {
         // Only when nothing is saved is the count reset to the maximum.
         if (noWData == string.Empty)
         {
-            remainNum = MAX_NUM_EVERY;
+            remainNum = (int[])MAX_NUM_EVERY.Clone();
+        }
+        else
+        {
+            remainNum = System.Array.ConvertAll(noWData.Split(','), int.Parse);
         }
     }
 }

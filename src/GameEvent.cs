@@ -1,0 +1,6 @@
+/// <summary>
+/// Event info passed to OnGameEvent handlers.
+/// </summary>
+public class GameEvent : System.EventArgs
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// A hero's weapon record.
+/// </summary>
+public class WeaponData
+{
+    public int playerId;
+    public int itemId;
+}

@@ -1,0 +1,93 @@
+// Plain stand-in for the Unity engine (UnityEngine.UI, UnityEngine.Events) on this machine, which cannot run Unity: UI components keep their values, nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public sealed class Canvas : Behaviour
+    {
+        public bool overrideSorting;
+        public int sortingOrder;
+    }
+
+    public class Sprite : Object
+    {
+        public Sprite() { }
+        public Sprite(string name) { this.name = name; }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    [Serializable]
+    public class UnityEvent
+    {
+        // Inspector-style calls: a target object and a method name (the target is remapped when cloned).
+        [Serializable]
+        class PersistentCall
+        {
+            public Object target;
+            public string methodName;
+        }
+
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        readonly List<UnityAction> m_calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => m_calls.Add(call);
+        public void RemoveListener(UnityAction call) => m_calls.Remove(call);
+        public void RemoveAllListeners() => m_calls.Clear();
+
+        internal void AddPersistent(Object target, string methodName) =>
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+
+        public void Invoke()
+        {
+            foreach (PersistentCall p in m_PersistentCalls.ToArray())
+            {
+                if (p.target == null) continue;
+                MethodInfo m = p.target.GetType().GetMethod(p.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                m?.Invoke(p.target, null);
+            }
+            foreach (UnityAction call in m_calls.ToArray()) call();
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public abstract class Graphic : MonoBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+    }
+
+    public class Text : Graphic
+    {
+        [SerializeField] string m_Text = "";
+        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+    }
+
+    public class Image : Graphic
+    {
+        [SerializeField] Sprite m_Sprite;
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+    }
+
+    public class Selectable : MonoBehaviour { }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+    }
+
+    public class GraphicRaycaster : MonoBehaviour { }
+}
