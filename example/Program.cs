@@ -12,14 +12,18 @@ using UnityEngine.UI;
 /// <summary>
 /// The host's part of a run: builds the fight scene as the menus would leave it, then plays the
 /// player's input, one action a line, from a file (default run.txt) or stdin ("-").
-///   wait S                         S seconds of frames
+///   wait S [real]                  S seconds of frames ("real": paced in real time, as a device runs them)
 ///   key K                          KeyCode K pressed for one frame
 ///   click PATH                     invokes the Button at that scene path, then one frame
 ///   call PATH Type.Method [args]   what a screen or trigger outside the game's files calls
-///                                  (Type.field value sets a flag, as a trigger does)
+///                                  (Type.field value sets a flag, as a trigger does, or a
+///                                  saved setting: Type.property value, or a table entry:
+///                                  Type.table key value)
 ///                                  (PATH "-" for a static method; a GameObject argument is a
 ///                                  scene path or a prefab's Resources path)
-///   show PATH Type.member[.member] prints that value (private fields too)
+///   show PATH Type.member[.member] prints that value (private fields too; a number member
+///                                  is an array/list index or a Transform's child; Method(a,b)
+///                                  calls with arguments)
 ///   quit
 /// Lines starting with # are comments.
 /// </summary>
@@ -35,6 +39,11 @@ public static class Program
         {
             return 1;
         }
+
+        // Each run starts as a new player: its own save file, removed at the end.
+        string prefs = Path.Combine(Path.GetTempPath(), "example-prefs-" + Environment.ProcessId + ".txt");
+        File.Delete(prefs);
+        EngineHost.prefsPath = prefs;
 
         // The menus set the fight flag before they load the fight scene.
         GameScene.Build(true);
@@ -63,6 +72,7 @@ public static class Program
                 break;
             }
         }
+        File.Delete(prefs);
         return 0;
     }
 
@@ -106,7 +116,17 @@ public class CommandRunner
             switch (verb)
             {
                 case "wait":
-                    EngineHost.Seconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    float seconds = float.Parse(words[1], CultureInfo.InvariantCulture);
+                    if (words.Count < 3)
+                    {
+                        EngineHost.Seconds(seconds);
+                        break;
+                    }
+                    for (int n = (int)Math.Ceiling(seconds / EngineHost.frameStep - 1e-4); n > 0; n--)
+                    {
+                        EngineHost.Frame();
+                        System.Threading.Thread.Sleep((int)(EngineHost.frameStep * 1000));
+                    }
                     break;
                 case "key":
                     EngineHost.PressKey(Enum.Parse<KeyCode>(words[1]));
@@ -172,6 +192,18 @@ public class CommandRunner
             throw new Exception("no active object at " + path);
         }
         return go;
+    }
+
+    /// <summary>
+    /// An object a screen passes as an argument: its own widgets, shown or hidden (a hidden one
+    /// is found under its active root).
+    /// </summary>
+    static GameObject FindArgument(string path)
+    {
+        int slash = path.IndexOf('/');
+        GameObject root = slash > 0 ? GameObject.Find(path.Substring(0, slash)) : null;
+        Transform t = root != null ? root.transform.Find(path.Substring(slash + 1)) : null;
+        return t != null ? t.gameObject : FindObject(path);
     }
 
     static void Click(string path)
@@ -250,6 +282,20 @@ public class CommandRunner
             field.SetValue(field.IsStatic ? null : target, Convert(args[0], field.FieldType));
             return;
         }
+        // An entry of a table the server sends (e.g. LBaseData.serverParams pushGift 1).
+        if (field != null && args.Count == 2 && field.GetValue(target) is IDictionary table)
+        {
+            Type[] kv = field.FieldType.GetGenericArguments();
+            table[Convert(args[0], kv[0])] = Convert(args[1], kv[1]);
+            return;
+        }
+        // A saved setting (e.g. UImgr.guideIndex) is a property.
+        PropertyInfo prop = type.GetProperty(name, All);
+        if (prop != null && prop.CanWrite && args.Count == 1)
+        {
+            prop.SetValue(prop.SetMethod.IsStatic ? null : target, Convert(args[0], prop.PropertyType));
+            return;
+        }
         throw new Exception("no " + name + " on " + type.Name + " taking (" + string.Join(", ", args) + ")");
     }
 
@@ -267,7 +313,9 @@ public class CommandRunner
             }
             try
             {
-                values[i] = Convert(args[i], ps[i].ParameterType);
+                // A ref parameter (e.g. Tools.ChangeObjectToLayer's object) takes its element type.
+                Type pt = ps[i].ParameterType;
+                values[i] = Convert(args[i], pt.IsByRef ? pt.GetElementType() : pt);
             }
             catch (Exception)
             {
@@ -290,16 +338,21 @@ public class CommandRunner
             float[] v = s.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
             return new Vector3(v[0], v[1], v[2]);
         }
+        if (t == typeof(Quaternion))
+        {
+            // Euler angles "x,y,z".
+            return Quaternion.Euler((Vector3)Convert(s, typeof(Vector3)));
+        }
         if (t == typeof(GameObject))
         {
             // A scene path, or the Resources path of a prefab.
             if (s == "null") return null;
-            return GameObject.Find(s) ?? Resources.Load(s) as GameObject ?? FindObject(s);
+            return GameObject.Find(s) ?? Resources.Load(s) as GameObject ?? FindArgument(s);
         }
         if (typeof(Component).IsAssignableFrom(t))
         {
             if (s == "null") return null;
-            Component c = FindObject(s).GetComponent(t);
+            Component c = FindArgument(s).GetComponent(t);
             if (c == null) throw new Exception("no " + t.Name + " at " + s);
             return c;
         }
@@ -307,13 +360,43 @@ public class CommandRunner
         {
             return MakeCallback(t, s);
         }
+        if (t == typeof(LPayItem))
+        {
+            // What a shop screen passes: the configured price "itemId/DealPayReason" (null: none).
+            if (s == "null") return null;
+            string[] p = s.Split('/');
+            return LPaymentConfigManager.GetPayConfigItem(int.Parse(p[0], CultureInfo.InvariantCulture), 0, Enum.Parse<DealPayReason>(p[1]), false);
+        }
+        if (t.IsArray)
+        {
+            // Comma-separated elements (e.g. scene paths of images).
+            string[] parts = s.Split(',');
+            Array a = Array.CreateInstance(t.GetElementType(), parts.Length);
+            for (int i = 0; i < parts.Length; i++) a.SetValue(Convert(parts[i], t.GetElementType()), i);
+            return a;
+        }
         throw new Exception("cannot pass " + t.Name);
     }
 
+    // The callbacks made so far by type and name, so that a Remove*Listener call gets the one added.
+    static Dictionary<string, Delegate> s_callbacks = new Dictionary<string, Delegate>();
+
     /// <summary>
-    /// A delegate of type t that prints "callback NAME" and its arguments.
+    /// A delegate of type t that prints "callback NAME" and its arguments (the same one for the
+    /// same type and name).
     /// </summary>
     static Delegate MakeCallback(Type t, string name)
+    {
+        Delegate made;
+        if (!s_callbacks.TryGetValue(t.FullName + " " + name, out made))
+        {
+            made = NewCallback(t, name);
+            s_callbacks.Add(t.FullName + " " + name, made);
+        }
+        return made;
+    }
+
+    static Delegate NewCallback(Type t, string name)
     {
         MethodInfo invoke = t.GetMethod("Invoke");
         ParameterExpression[] ps = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType, p.Name)).ToArray();
@@ -355,6 +438,23 @@ public class CommandRunner
 
     static object Member(object obj, Type type, string name)
     {
+        // A number picks an element of an array or list (e.g. GuideMgr._guideContexts.0._talks)
+        // or a child of a Transform.
+        if (obj is IEnumerable items && !(obj is string) && int.TryParse(name, out int index))
+        {
+            return items.Cast<object>().ElementAt(index);
+        }
+        // A method with arguments: Name(a,b) (e.g. LItemManager.Instance.GetItem(1).Level).
+        int open = name.IndexOf('(');
+        if (open > 0 && name.EndsWith(")"))
+        {
+            List<string> args = name.Substring(open + 1, name.Length - open - 2).Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+            foreach (MethodInfo m in type.GetMethods(All).Where(x => x.Name == name.Substring(0, open)))
+            {
+                object[] values;
+                if (TryConvertArgs(m.GetParameters(), args, out values)) return m.Invoke(m.IsStatic ? null : obj, values);
+            }
+        }
         for (Type t = type; t != null; t = t.BaseType)
         {
             FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// the inspector values. Art and audio are blank placeholders named after what they stand for.
 /// Scene paths:
 ///   UImgr (canvas; panels open under it, e.g. UImgr/FightUIPanel(Clone)), UImgr/TipsPanel
-///   MusicMgr (MusicMgr/Music, MusicMgr/Voice, MusicMgr/Sound1..4), VideoPlayManager, Main Camera, GuideMgr
+///   MusicMgr (MusicMgr/Music, MusicMgr/Voice, MusicMgr/Sound1..4), VideoPlayManager, Main Camera, FrameRate, GuideMgr
 ///   Managers/GameManager and the other managers under Managers; the player is Managers/Player(Clone),
 ///   the roads Managers/GroundManager/Road_*(Clone).
 /// Resources: Player/Player, Road/Road_Start|Road_Coins|Road_Enemies, Pet/Pet0..4, Mount/Mount0..5,
@@ -251,6 +251,10 @@ public static class GameScene
         p.revivePanel = RevivePanelPrefab();
         p.successPanel = SimplePanel<SuccessPanel>("SuccessPanel");
         p.treasureOpenPanel = SimplePanel<TreasureOpenPanel>("TreasureOpenPanel");
+        // The treasure popup is a limb panel: drawn above the others, cleared with them.
+        UIPanelBase treasure = p.treasureOpenPanel.GetComponent<UIPanelBase>();
+        treasure.isLimbPanel = true;
+        treasure.needDestroy = true;
         p.trailRolePanel = SimplePanel<TrailRolePanel>("TrailRolePanel");
     }
 
@@ -366,10 +370,11 @@ public static class GameScene
         Button oneKey = UIButton("BtnOneKeyFullLevel", root.transform, panel.SetOneKeyFullLevel);
         panel.btnOneKeyFullLevel = oneKey.gameObject;
         panel.oneKeyPriceImg = UIImage("PriceImg", oneKey.transform);
-        panel.oneKeyPriceText = UIText("PriceText", oneKey.transform);
+        // The digit row sits right after the icon, so an RMB price (icon moved to 1) reads number, icon.
         Transform numbers = UINode("PriceNumbers", oneKey.transform).transform;
         panel.oneKeyPriceNumbers = new[] { UIImage("Tens", numbers), UIImage("Ones", numbers) };
         numbers.gameObject.SetActive(false);
+        panel.oneKeyPriceText = UIText("PriceText", oneKey.transform);
         panel.buyImgStrict = UIImage("BuyImgStrict", oneKey.transform).gameObject;
         panel.buyImgLoose = UIImage("BuyImgLoose", oneKey.transform).gameObject;
         panel.btnHasFullLevel = UIImage("HasFullLevel", root.transform).gameObject;
@@ -411,18 +416,21 @@ public static class GameScene
         GameObject main = Node("Main Camera", null, typeof(Camera), typeof(CameraFollow));
         main.tag = "MainCamera";
         main.transform.rotation = Quaternion.Euler(15, 0, 0);
-        // Layers the run is drawn with, the award-level scenery (17) off.
-        main.GetComponent<Camera>().cullingMask = -1 & ~(1 << 17);
+        // Every layer; the award level turns the run's scenery (17, Scene) off.
+        main.GetComponent<Camera>().cullingMask = -1;
         GameObject sky = Node("SkyCamera", null, typeof(Camera));
         s_skyCamera = sky;
         sky.GetComponent<Camera>().cullingMask = 1 << 17;
+        // The frame-rate sampler (the `example` component).
+        Node("FrameRate", null, typeof(example));
     }
 
     static void BuildGuideMgr()
     {
         GuideMgr guide = Node("GuideMgr", null, typeof(GuideMgr)).GetComponent<GuideMgr>();
         guide._guideUI = GuideUIPrefab();
-        // The first-run steps on the menus' panels: the weapon panel's one-key button.
+        // The first-run steps on the menus' panels: the weapon panel's one-key button, then the
+        // tip's close button (a tip is paused play, so its talk keeps the pause).
         guide._guideContexts = new[]
         {
             new GuideMgr.GuideContext
@@ -430,8 +438,19 @@ public static class GameScene
                 _panelName = "WeaponPanel",
                 _buttonName = "BtnOneKeyFullLevel",
                 _isForceGuide = true,
-                _talks = new List<TalkContext> { Talk("Tap here to raise your weapon to its top level.", 0, 2, TalkContext.HEAD_DIRECTION.LEFT, true) },
+                _talks = new List<TalkContext>
+                {
+                    Talk("This is your weapon.", 0, 2, TalkContext.HEAD_DIRECTION.LEFT, false),
+                    Talk("Tap here to raise it to its top level.", 1, 3, TalkContext.HEAD_DIRECTION.RIGHT, false),
+                },
                 _fingerPosition = new Vector3(20, -20, 0),
+            },
+            new GuideMgr.GuideContext
+            {
+                _panelName = "TipPanel",
+                _buttonName = "BtnNo",
+                _isForceGuide = true,
+                _talks = new List<TalkContext> { Talk("Tips pause the run; tap here to go on.", 2, 1, TalkContext.HEAD_DIRECTION.LEFT, true) },
             },
         };
         // The in-game guide (debug key P replays step 0): the attack button on the fight HUD.
@@ -443,6 +462,14 @@ public static class GameScene
                 _buttonName = "BtnAttack",
                 _isForceGuide = true,
                 _talks = new List<TalkContext> { Talk("Boxes and gears break when you attack them.", 1, 3, TalkContext.HEAD_DIRECTION.RIGHT, true) },
+            },
+            // The revive panel's cancel button: shown only once that panel has been opened.
+            new GuideMgr.GuideContext
+            {
+                _panelName = "RevivePanel",
+                _buttonName = "BtnCancel",
+                _isForceGuide = true,
+                _talks = new List<TalkContext> { Talk("No revive? Tap here to leave the run.", 2, 1, TalkContext.HEAD_DIRECTION.LEFT, true) },
             },
         };
     }
@@ -654,7 +681,8 @@ public static class GameScene
         Node("RankDataMgr", managers, typeof(RankDataMgr));
         Node("AchievementDataMgr", managers, typeof(AchievementDataMgr));
         Node("ShowBtUI", managers, typeof(ShowBtUI));
-        Node("GroundManager", managers, typeof(GroundManager));
+        // The run's scenery, hidden when a fight is left.
+        ui.sceneManager = Node("GroundManager", managers, typeof(GroundManager));
 
         GameManager gm = Node("GameManager", managers, typeof(GameManager)).GetComponent<GameManager>();
         gm.exitTransportDoors = new List<GameObject>();
@@ -662,7 +690,6 @@ public static class GameScene
         // A normal level is won at its end (the level's roads are 130 long).
         gm.m_testSuccessDistance = 130;
         GameObject award = Node("AwardLevel", null);
-        award.layer = 17;
         award.SetActive(false);
         gm.AwardLevelObj = award;
         gm.enterTransportEffect = Prefab(Node("EnterTransportEffect", null));

@@ -134,7 +134,15 @@ public class FightUIPanelMgr : UIPanelBase
 	public void SetToWhetherContinuePanel()
 	{
 		Tools.PauseGame ();
-		WhetherContinuePanel.SetOpenSelf (SetYesBackToMainCity, Tools.ResumeGame, ConstString.whetherBackToMainCity);
+		WhetherContinuePanel.SetOpenSelf (SetYesBackToMainCity, SetNoContinue, ConstString.whetherBackToMainCity);
+	}
+
+	// In a fight the dialog only hides itself, so its entries come off the back stacks here.
+	void SetNoContinue()
+	{
+		UImgr.instance.curOpenedPanels.Remove (WhetherContinuePanel.instance.gameObject);
+		UImgr.instance.backActions.RemoveAll (a => a.Target == (object)WhetherContinuePanel.instance);
+		Tools.ResumeGame ();
 	}
 
 	void SetYesBackToMainCity()

@@ -223,9 +223,9 @@ public class GuideMgr : MonoBehaviour
         //check last finger in the same ui, remove it, and re-show
         CheckFingers(panelName);
 
-        // The step must exist, this panel must contain the step's name, and the panel must not
-        // have shown a guide since the last stage reset.
-        if (_guideContexts != null && _currentGuideIndex < _guideContexts.Length && panelName.Contains(_guideContexts[_currentGuideIndex]._panelName) && !_panelHasShow.ContainsKey(panelName))
+        // The step must exist, this panel must contain the step's name, and the step must not
+        // have been shown since the last stage reset.
+        if (_guideContexts != null && _currentGuideIndex < _guideContexts.Length && panelName.Contains(_guideContexts[_currentGuideIndex]._panelName) && !_panelHasShow.ContainsKey(_guideContexts[_currentGuideIndex]._panelName))
         {
             GameObject guideObj = Instantiate(_guideUI) as GameObject;
             guideObj.transform.parent = obj.transform;
@@ -255,8 +255,6 @@ public class GuideMgr : MonoBehaviour
 
             //save the finger to for tell player is still guide
             SaveFingers(guideui._fingerObj, panelName, _guideContexts[_currentGuideIndex]._buttonName);
-            // The key here is the step's _panelName, but the lookup above uses the full panelName;
-            // these match only when the two names are equal.
             _panelHasShow.Add(_guideContexts[_currentGuideIndex]._panelName, guideui);
         }
     }

@@ -37,6 +37,9 @@ public class TipPanel : UIPanelBase
 		// As WhetherContinuePanel: in a fight the panel only hides itself.
 		if (UImgr.isInFighting) {
 			SetExitSelf ();
+			// Hidden in place, so its entries come off the back stacks here.
+			UImgr.instance.curOpenedPanels.Remove (gameObject);
+			UImgr.instance.backActions.Remove (SetExitSelf);
 			Tools.ResumeGame ();
 		} else {
 			UImgr.instance.SetExecuteEscAction ();

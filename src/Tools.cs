@@ -28,7 +28,7 @@ public class Tools
     public static void ChangeObjectToLayer(ref GameObject obj, string layername)
     {
         // GetComponentsInChildren includes obj itself, so the root layer changes too.
-        Transform[] transArray = obj.GetComponentsInChildren<Transform>();
+        Transform[] transArray = obj.GetComponentsInChildren<Transform>(true);
         foreach (var trans in transArray)
         {
             trans.gameObject.layer = LayerMask.NameToLayer(layername);

@@ -39,9 +39,16 @@ public class LItemManager
     };
 
     readonly Dictionary<int, LItem> items = new Dictionary<int, LItem>();
+    // The save file the cached records were read from; another file is another player.
+    string m_prefsPath;
 
     public LItem GetItem(int itemId)
     {
+        if (m_prefsPath != UnityEngine.EngineHost.prefsPath)
+        {
+            items.Clear();
+            m_prefsPath = UnityEngine.EngineHost.prefsPath;
+        }
         LItem item;
         if (!items.TryGetValue(itemId, out item))
         {

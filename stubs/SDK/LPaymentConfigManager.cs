@@ -12,9 +12,15 @@ public static class LPaymentConfigManager
         { (1002, DealPayReason.Buy), new LPayItem { priceInRMB = 6 } },
         { (1, DealPayReason.Buy), new LPayItem { priceInRMB = 6, rewards = { new LReward { id = 1, count = 10 } } } },
         { (1001, DealPayReason.Upgrade), new LPayItem { priceInDiamond = 20, priceInRMB = 30 } },
-        { (401, DealPayReason.Upgrade), new LPayItem { priceInRMB = 12 } },
+        // A weapon's upgrade to the top grade (the special users' "weapon awakening") costs what its one-key upgrade does.
+        { (401, DealPayReason.Upgrade), new LPayItem { priceInRMB = 25 } },
+        { (402, DealPayReason.Upgrade), new LPayItem { priceInRMB = 25 } },
+        { (403, DealPayReason.Upgrade), new LPayItem { priceInRMB = 25 } },
+        { (404, DealPayReason.Upgrade), new LPayItem { priceInRMB = 25 } },
         { (101, DealPayReason.Upgrade), new LPayItem { priceInCoin = 500 } },
         { (102, DealPayReason.Upgrade), new LPayItem { priceInFragments = new List<LItem> { new LItem(602, 5) } } },
+        { (201, DealPayReason.Upgrade), new LPayItem { priceInCoin = 300, priceInFragments = new List<LItem> { new LItem(701, 3) } } },
+        { (301, DealPayReason.Upgrade), new LPayItem { priceInCoin = 800, priceInDiamond = 40 } },
     };
 
     // The price does not depend on the count/grade or the flag here; null when the item has no such price.

@@ -7,4 +7,9 @@ public class PayResult
     {
         this.code = code;
     }
+
+    public override string ToString()
+    {
+        return code.ToString();
+    }
 }

@@ -3,12 +3,10 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        // Seconds; placeholders last one second unless the host says otherwise.
-        [SerializeField] float m_Length = 1f;
-        public float length { get => m_Length; set => m_Length = value; }
+        public AudioClip(string name) { this.name = name; }
 
-        public AudioClip() { }
-        public AudioClip(string name, float length = 1f) { this.name = name; this.length = length; }
+        // Seconds; the placeholders last one second.
+        [field: SerializeField] public float length { get; private set; } = 1f;
     }
 
     public class AudioSource : Behaviour
@@ -18,11 +16,10 @@ namespace UnityEngine
         public float volume = 1f;
         public bool mute;
         bool m_playing;
-        double m_playEnd, m_oneShotEnd;
+        double m_playEnd;
 
         // Playing until Stop for a looping clip, else until the clip's length has passed (unscaled time).
-        public bool isPlaying =>
-            m_playing && (loop || Time.s_unscaledTime < m_playEnd) || Time.s_unscaledTime < m_oneShotEnd;
+        public bool isPlaying => m_playing && (loop || Time.s_unscaledTime < m_playEnd);
 
         public void Play()
         {
@@ -31,17 +28,6 @@ namespace UnityEngine
             m_playEnd = Time.s_unscaledTime + clip.length;
         }
 
-        public void Stop()
-        {
-            m_playing = false;
-            m_oneShotEnd = 0;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip == null) return;
-            double end = Time.s_unscaledTime + clip.length;
-            if (end > m_oneShotEnd) m_oneShotEnd = end;
-        }
+        public void Stop() => m_playing = false;
     }
 }

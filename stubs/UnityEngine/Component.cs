@@ -1,37 +1,26 @@
 // Plain stand-in for the Unity engine (UnityEngine) on this machine, which cannot run Unity: Component, Behaviour, MonoBehaviour.
-using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
     public class Component : Object
     {
-        internal GameObject m_gameObject;
-
-        internal override bool IsAlive => !m_destroyed && (m_gameObject is null || !m_gameObject.m_destroyed);
-
-        public GameObject gameObject => m_gameObject;
-        public Transform transform => m_gameObject.transform;
+        public GameObject gameObject { get; internal set; }
+        public Transform transform => gameObject.transform;
 
         public override string name
         {
-            get => m_gameObject.name;
-            set => m_gameObject.name = value;
+            get => gameObject.name;
+            set => gameObject.name = value;
         }
 
-        public string tag
-        {
-            get => m_gameObject.tag;
-            set => m_gameObject.tag = value;
-        }
+        public bool CompareTag(string tag) => gameObject.tag == tag;
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
-        public bool CompareTag(string tag) => m_gameObject.tag == tag;
-        public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
     }
 
     public class Behaviour : Component
@@ -49,7 +38,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => m_Enabled && IsAlive && m_gameObject.activeInHierarchy;
+        public bool isActiveAndEnabled => m_Enabled && IsAlive && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -70,22 +59,7 @@ namespace UnityEngine
             return Coroutine.Start(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in m_coroutines.ToArray())
-                if (c.m_methodName == methodName) c.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_coroutines.ToArray())
-                if (c.m_root == routine) c.Stop();
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_owner == this) routine.Stop();
-        }
+        public void StopCoroutine(string methodName) => m_coroutines.FindAll(c => c.m_methodName == methodName).ForEach(c => c.Stop());
 
         public void StopAllCoroutines()
         {

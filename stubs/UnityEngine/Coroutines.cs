@@ -5,31 +5,21 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    // Counts unscaled time (the host's frames stand for real time here).
-    public class WaitForSecondsRealtime : YieldInstruction
+    public sealed class WaitForEndOfFrame { }
+
+    public sealed class Coroutine
     {
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-    }
+        enum Wait { None, NextFrame, Seconds, EndOfFrame, Routine }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
-    {
-        enum Wait { None, NextFrame, Seconds, Realtime, EndOfFrame, Routine }
-
-        internal readonly MonoBehaviour m_owner;
+        readonly MonoBehaviour m_owner;
         internal readonly string m_methodName;
-        internal readonly IEnumerator m_root;
-        readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+        readonly IEnumerator m_routine;
         readonly List<Coroutine> m_waiters = new List<Coroutine>();
         Wait m_wait;
         double m_until;
@@ -40,9 +30,8 @@ namespace UnityEngine
         Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             m_owner = owner;
-            m_root = routine;
+            m_routine = routine;
             m_methodName = methodName;
-            m_stack.Push(routine);
         }
 
         // Runs at once up to the first yield.
@@ -73,11 +62,10 @@ namespace UnityEngine
             m_wait = Wait.None;
             while (!m_done)
             {
-                IEnumerator top = m_stack.Peek();
                 bool more;
                 try
                 {
-                    more = top.MoveNext();
+                    more = m_routine.MoveNext();
                 }
                 catch (Exception e)
                 {
@@ -88,24 +76,15 @@ namespace UnityEngine
                 if (m_done) return;
                 if (!more)
                 {
-                    m_stack.Pop();
-                    if (m_stack.Count == 0)
-                    {
-                        Finish();
-                        return;
-                    }
-                    continue;
+                    Finish();
+                    return;
                 }
                 m_frame = Time.s_frameCount;
-                switch (top.Current)
+                switch (m_routine.Current)
                 {
                     case WaitForSeconds w:
                         m_wait = Wait.Seconds;
                         m_until = Time.s_time + w.m_Seconds;
-                        return;
-                    case WaitForSecondsRealtime r:
-                        m_wait = Wait.Realtime;
-                        m_until = Time.s_unscaledTime + r.waitTime;
                         return;
                     case WaitForEndOfFrame _:
                         m_wait = Wait.EndOfFrame;
@@ -117,9 +96,6 @@ namespace UnityEngine
                         m_waitOn = c;
                         c.m_waiters.Add(this);
                         return;
-                    case IEnumerator nested:
-                        m_stack.Push(nested);
-                        continue;
                     default:
                         m_wait = Wait.NextFrame;
                         return;
@@ -136,7 +112,7 @@ namespace UnityEngine
             m_waiters.Clear();
         }
 
-        // The frame's coroutine phase: yield null, WaitForSeconds, WaitForSecondsRealtime, stopped awaited routines.
+        // The frame's coroutine phase: yield null, WaitForSeconds, stopped awaited routines.
         internal void ResumeInFrame()
         {
             if (m_done || Time.s_frameCount <= m_frame && m_wait != Wait.Routine) return;
@@ -144,7 +120,6 @@ namespace UnityEngine
             {
                 case Wait.NextFrame: break;
                 case Wait.Seconds: if (Time.s_time < m_until - 1e-6) return; break;
-                case Wait.Realtime: if (Time.s_unscaledTime < m_until - 1e-6) return; break;
                 case Wait.Routine: if (!m_waitOn.m_done) return; break;
                 default: return;
             }

@@ -15,15 +15,7 @@ namespace UnityEngine
 
         static string s_prefsPath = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
 
-        public static string prefsPath
-        {
-            get => s_prefsPath;
-            set
-            {
-                s_prefsPath = value;
-                PlayerPrefs.Reload();
-            }
-        }
+        public static string prefsPath { get => s_prefsPath; set { s_prefsPath = value; PlayerPrefs.Reload(); } }
 
         public static void Reset()
         {
@@ -34,8 +26,8 @@ namespace UnityEngine
             Time.s_deltaTime = Time.s_unscaledDeltaTime = frameStep;
             Time.s_frameCount = 0;
             Time.timeScale = 1f;
-            Application.s_platform = RuntimePlatform.WindowsPlayer;
-            Application.s_isEditor = false;
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            Application.isEditor = false;
             Application.targetFrameRate = -1;
             quitRequested = false;
         }
@@ -69,18 +61,14 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) Engine.RunFrame();
         }
 
-        public static void Seconds(float s)
-        {
-            int n = (int)Math.Ceiling(s / frameStep - 1e-4);
-            Frames(n);
-        }
+        public static void Seconds(float s) => Frames((int)Math.Ceiling(s / frameStep - 1e-4));
 
         public static void PressKey(KeyCode k) => Input.Press(k);
 
         public static void SetPlatform(RuntimePlatform p, bool isEditor)
         {
-            Application.s_platform = p;
-            Application.s_isEditor = isEditor;
+            Application.platform = p;
+            Application.isEditor = isEditor;
         }
 
         public static void SendApplicationFocus(bool focus)
@@ -102,7 +90,7 @@ namespace UnityEngine
     {
         internal static List<GameObject> s_objects = new List<GameObject>();
         static readonly List<GameObject> s_pending = new List<GameObject>();
-        static readonly List<(Object obj, double due)> s_destroyQueue = new List<(Object, double)>();
+        static readonly List<(GameObject obj, double due)> s_destroyQueue = new List<(GameObject, double)>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static int suspend;
         internal static bool inEndOfFrame;
@@ -128,15 +116,13 @@ namespace UnityEngine
                     if (go.m_components[i] is T t && go.m_components[i].IsAlive) yield return t;
         }
 
-        internal static IEnumerable<Object> FindAll(Type type)
+        // Components of the type on active scene objects.
+        internal static IEnumerable<Component> FindAll(Type type)
         {
             foreach (GameObject go in SceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) { yield return go; continue; }
-                foreach (Component c in go.m_components.ToArray())
-                    if (type.IsInstanceOfType(c) && c.IsAlive) yield return c;
-            }
+                if (go.activeInHierarchy)
+                    foreach (Component c in go.m_components.ToArray())
+                        if (type.IsInstanceOfType(c) && c.IsAlive) yield return c;
         }
 
         internal static void MakeAsset(GameObject root)
@@ -155,14 +141,11 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name, int argc)
         {
-            lock (s_methods)
-            {
-                if (s_methods.TryGetValue((type, name, argc), out MethodInfo m)) return m;
-                for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
-                    foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (mi.Name == name && mi.GetParameters().Length == argc && !mi.IsGenericMethodDefinition) { m = mi; break; }
-                return s_methods[(type, name, argc)] = m;
-            }
+            if (s_methods.TryGetValue((type, name, argc), out MethodInfo m)) return m;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
+                foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (mi.Name == name && mi.GetParameters().Length == argc && !mi.IsGenericMethodDefinition) { m = mi; break; }
+            return s_methods[(type, name, argc)] = m;
         }
 
         internal static void Send(MonoBehaviour mb, string message, params object[] args)
@@ -276,39 +259,22 @@ namespace UnityEngine
 
         // ---- destroy ----
 
-        internal static void ScheduleDestroy(Object obj, float t) => s_destroyQueue.Add((obj, Time.s_time + t));
+        internal static void ScheduleDestroy(GameObject obj, float t) => s_destroyQueue.Add((obj, Time.s_time + t));
 
-        internal static void DestroyNow(Object obj)
+        internal static void DestroyNow(GameObject root)
         {
-            if (obj.m_destroyed || obj is GameObject g && g.m_dying) return;
-            if (obj is Transform)
+            if (root.m_destroyed || root.m_dying) return;
+            Transform[] nodes = root.GetComponentsInChildren<Transform>(true);
+            foreach (Transform t in nodes) t.gameObject.m_dying = true;
+            foreach (Transform t in nodes)
+                foreach (Component c in t.gameObject.m_components.ToArray())
+                    if (c is MonoBehaviour mb) Retire(mb);
+            foreach (Transform t in nodes)
             {
-                Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead.");
-                return;
+                t.gameObject.m_destroyed = true;
+                foreach (Component c in t.gameObject.m_components) c.m_destroyed = true;
             }
-            if (obj is GameObject root)
-            {
-                Transform[] nodes = root.GetComponentsInChildren<Transform>(true);
-                foreach (Transform t in nodes) t.gameObject.m_dying = true;
-                foreach (Transform t in nodes)
-                    foreach (Component c in t.gameObject.m_components.ToArray())
-                        if (c is MonoBehaviour mb) Retire(mb);
-                foreach (Transform t in nodes)
-                {
-                    t.gameObject.m_destroyed = true;
-                    foreach (Component c in t.gameObject.m_components) c.m_destroyed = true;
-                }
-                root.transform.AttachTo(null);
-                return;
-            }
-            if (obj is Component comp)
-            {
-                if (comp is MonoBehaviour mb) Retire(mb);
-                comp.m_destroyed = true;
-                comp.gameObject.m_components.Remove(comp);
-                return;
-            }
-            obj.m_destroyed = true;
+            root.transform.AttachTo(null);
         }
 
         // OnDisable and OnDestroy before an object goes away.
@@ -327,14 +293,14 @@ namespace UnityEngine
             }
         }
 
+        // Again while OnDestroy schedules more that is due.
         static void RunDestroyQueue()
         {
-            for (int guard = 0; guard < 100; guard++)
+            Predicate<(GameObject obj, double due)> isDue = e => e.due <= Time.s_time + 1e-6;
+            for (List<(GameObject obj, double due)> due; (due = s_destroyQueue.FindAll(isDue)).Count > 0;)
             {
-                var due = s_destroyQueue.FindAll(e => e.due <= Time.s_time + 1e-6);
-                if (due.Count == 0) break;
-                s_destroyQueue.RemoveAll(e => e.due <= Time.s_time + 1e-6);
-                foreach (var e in due) DestroyNow(e.obj);
+                s_destroyQueue.RemoveAll(isDue);
+                due.ForEach(e => DestroyNow(e.obj));
             }
         }
 
@@ -375,26 +341,16 @@ namespace UnityEngine
 
             Physics.StepTriggers();
 
-            foreach (MonoBehaviour mb in LiveBehaviours<MonoBehaviour>())
-                if (mb.m_started && mb.isActiveAndEnabled) Send(mb, "Update");
-
+            Broadcast("Update");
             foreach (Coroutine c in coroutines.ToArray()) c.ResumeInFrame();
+            Broadcast("LateUpdate");
 
-            foreach (MonoBehaviour mb in LiveBehaviours<MonoBehaviour>())
-                if (mb.m_started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
-
-            Renderer.UpdateVisibility();
+            MeshRenderer.UpdateVisibility();
             Animator.StepAll();
 
             inEndOfFrame = true;
-            try
-            {
-                foreach (Coroutine c in coroutines.ToArray()) c.ResumeAtEndOfFrame();
-            }
-            finally
-            {
-                inEndOfFrame = false;
-            }
+            foreach (Coroutine c in coroutines.ToArray()) c.ResumeAtEndOfFrame();
+            inEndOfFrame = false;
             coroutines.RemoveAll(c => c.m_done);
 
             RunDestroyQueue();
@@ -403,6 +359,12 @@ namespace UnityEngine
             Time.s_time += Time.s_deltaTime;
             Time.s_unscaledTime += Time.s_unscaledDeltaTime;
             Input.EndFrame();
+        }
+
+        static void Broadcast(string message)
+        {
+            foreach (MonoBehaviour mb in LiveBehaviours<MonoBehaviour>())
+                if (mb.m_started && mb.isActiveAndEnabled) Send(mb, message);
         }
     }
 }

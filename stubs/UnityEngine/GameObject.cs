@@ -1,97 +1,65 @@
 // Plain stand-in for the Unity engine (UnityEngine) on this machine, which cannot run Unity: GameObject.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_components = new List<Component>();
-        internal bool m_activeSelf = true;
         internal bool m_inScene = true;
         internal bool m_pending, m_dying;
-        Transform m_transform;
 
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, Type.EmptyTypes) { }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name = "New Game Object", params Type[] components)
         {
             this.name = name;
-            bool rect = Array.IndexOf(components, typeof(RectTransform)) >= 0;
-            m_transform = rect ? new RectTransform() : new Transform();
-            m_transform.m_gameObject = this;
-            m_components.Add(m_transform);
+            transform = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
+            transform.gameObject = this;
+            m_components.Add(transform);
             Engine.Register(this);
             foreach (Type t in components)
                 if (t != typeof(RectTransform) && t != typeof(Transform))
                     AddComponent(t);
         }
 
-        public Transform transform => m_transform;
-        public GameObject gameObject => this;
-        public bool activeSelf => m_activeSelf;
+        public Transform transform { get; }
+        public bool activeSelf { get; internal set; } = true;
 
         public bool activeInHierarchy
         {
             get
             {
-                for (Transform t = m_transform; t != null; t = t.m_parent)
-                    if (!t.m_gameObject.m_activeSelf) return false;
+                for (Transform t = transform; t != null; t = t.m_parent)
+                    if (!t.gameObject.activeSelf) return false;
                 return true;
             }
         }
 
         public void SetActive(bool value)
         {
-            if (m_activeSelf == value) return;
-            Engine.ChangeHierarchy(this, () => m_activeSelf = value);
+            if (activeSelf == value) return;
+            Engine.ChangeHierarchy(this, () => activeSelf = value);
         }
 
-        public bool CompareTag(string tag) => this.tag == tag;
-
-        public T GetComponent<T>()
-        {
-            foreach (Component c in m_components)
-                if (c is T t && c.IsAlive) return t;
-            return default;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_components)
-                if (type.IsInstanceOfType(c) && c.IsAlive) return c;
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (Component c in m_components)
-                if (c is T t && c.IsAlive) list.Add(t);
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            foreach (T t in GetComponentsInChildren<T>(includeInactive)) return t;
-            return default;
-        }
+        public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
+        public Component GetComponent(Type type) => m_components.Find(c => type.IsInstanceOfType(c) && c.IsAlive);
+        public T[] GetComponents<T>() => m_components.Where(c => c.IsAlive).OfType<T>().ToArray();
 
         // Depth-first, the object itself first.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            Collect(m_transform, includeInactive, list);
+            Collect(transform, includeInactive, list);
             return list.ToArray();
         }
 
         static void Collect<T>(Transform t, bool includeInactive, List<T> list)
         {
-            GameObject go = t.m_gameObject;
+            GameObject go = t.gameObject;
             if (!includeInactive && !go.activeInHierarchy) return;
             foreach (Component c in go.m_components)
                 if (c is T x && c.IsAlive) list.Add(x);
@@ -103,10 +71,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null)
-                        AddComponent(t);
             Component c = AddComponentRaw(componentType);
             Engine.ComponentAdded(this);
             return c;
@@ -115,7 +79,7 @@ namespace UnityEngine
         internal Component AddComponentRaw(Type componentType)
         {
             var c = (Component)Activator.CreateInstance(componentType, true);
-            c.m_gameObject = this;
+            c.gameObject = this;
             m_components.Add(c);
             return c;
         }
@@ -128,7 +92,7 @@ namespace UnityEngine
             foreach (GameObject go in Engine.SceneObjects())
             {
                 if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
-                Transform t = go.m_transform;
+                Transform t = go.transform;
                 int i = parts.Length - 2;
                 for (; i >= 0; i--)
                 {
@@ -137,13 +101,6 @@ namespace UnityEngine
                 }
                 if (i < 0 && (!anchored || t.m_parent == null)) return go;
             }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.SceneObjects())
-                if (go.activeInHierarchy && go.tag == tag) return go;
             return null;
         }
     }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -25,13 +26,7 @@ namespace UnityEngine
         // A destroyed object counts as null (Unity's overloaded operators).
         internal virtual bool IsAlive => !m_destroyed;
 
-        public static bool operator ==(Object a, Object b)
-        {
-            bool aNull = a is null || !a.IsAlive;
-            bool bNull = b is null || !b.IsAlive;
-            if (aNull || bNull) return aNull && bNull;
-            return ReferenceEquals(a, b);
-        }
+        public static bool operator ==(Object a, Object b) => !a ? !b : b && ReferenceEquals(a, b);
 
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && o.IsAlive;
@@ -39,42 +34,25 @@ namespace UnityEngine
         public override int GetHashCode() => m_instanceId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-
-        public static void Destroy(Object obj, float t)
+        // Only whole objects are destroyed here.
+        public static void Destroy(GameObject obj, float t = 0f)
         {
-            if (obj is null || obj.m_destroyed) return;
-            Engine.ScheduleDestroy(obj, t);
+            if (!(obj is null) && !obj.m_destroyed) Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
+        public static void DestroyImmediate(GameObject obj)
         {
-            if (obj is null) return;
-            Engine.DestroyNow(obj);
+            if (!(obj is null)) Engine.DestroyNow(obj);
         }
 
         // There is one scene and it is never unloaded, so nothing needs to be kept.
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object o in Engine.FindAll(type)) return o;
-            return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (Object o in Engine.FindAll(typeof(T))) list.Add((T)o);
-            return list.ToArray();
-        }
+        public static Object FindObjectOfType(Type type) => Engine.FindAll(type).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();
     }
 
     // Instantiate: deep copy of a hierarchy with Unity's serialization rules.
@@ -82,19 +60,12 @@ namespace UnityEngine
     {
         static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Instantiate(Object original, Transform parent)
+        // A GameObject or a component (its object is cloned), placed at the original's world pose.
+        internal static Object Instantiate(Object original)
         {
             if (original is null || !original.IsAlive)
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcRoot = original is GameObject g ? g : (original as Component)?.gameObject;
-            if (srcRoot == null)
-            {
-                // A plain asset (text, sprite, clip): a shallow copy.
-                Object copy = (Object)NewPlain(original.GetType());
-                CopyFields(original, copy, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance), 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject srcRoot = original as GameObject ?? ((Component)original).gameObject;
 
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root;
@@ -106,17 +77,8 @@ namespace UnityEngine
                     if (pair.Key is Component)
                         CopyFields(pair.Key, pair.Value, map, 0);
                 root.name = srcRoot.name + "(Clone)";
-                // With a parent the original's local pose is kept under it, else its world pose.
-                Transform rt = root.transform;
-                if (parent != null)
-                {
-                    rt.SetParent(parent, false);
-                }
-                else
-                {
-                    rt.position = srcRoot.transform.position;
-                    rt.rotation = srcRoot.transform.rotation;
-                }
+                root.transform.position = srcRoot.transform.position;
+                root.transform.rotation = srcRoot.transform.rotation;
             }
             finally
             {
@@ -129,42 +91,28 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
             var dst = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
-            dst.m_activeSelf = src.m_activeSelf;
+            dst.activeSelf = src.activeSelf;
             dst.layer = src.layer;
             dst.tag = src.tag;
             map[src] = dst;
             map[src.transform] = dst.transform;
             foreach (Component c in src.m_components)
-            {
-                if (c is Transform || !c.IsAlive) continue;
-                map[c] = dst.AddComponentRaw(c.GetType());
-            }
+                if (!(c is Transform) && c.IsAlive) map[c] = dst.AddComponentRaw(c.GetType());
             foreach (Transform child in src.transform.m_children)
-            {
-                GameObject cc = CloneTree(child.gameObject, map);
-                cc.transform.AttachTo(dst.transform);
-            }
+                CloneTree(child.gameObject, map).transform.AttachTo(dst.transform);
             return dst;
         }
 
         static FieldInfo[] SerializedFields(Type type)
         {
-            lock (s_fields)
-            {
-                if (s_fields.TryGetValue(type, out var cached)) return cached;
-                var list = new List<FieldInfo>();
-                for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                        if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-                        if (!IsSerializable(f.FieldType)) continue;
+            if (s_fields.TryGetValue(type, out var cached)) return cached;
+            var list = new List<FieldInfo>();
+            for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
+                        && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && IsSerializable(f.FieldType))
                         list.Add(f);
-                    }
-                }
-                return s_fields[type] = list.ToArray();
-            }
+            return s_fields[type] = list.ToArray();
         }
 
         static bool IsSerializable(Type t)
@@ -194,30 +142,22 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || value is string) return value;
             if (value is Array arr)
             {
-                Type et = t.GetElementType();
-                Array copy = Array.CreateInstance(et, arr.Length);
+                Array copy = Array.CreateInstance(t.GetElementType(), arr.Length);
                 for (int i = 0; i < arr.Length; i++) copy.SetValue(CopyValue(arr.GetValue(i), map, depth), i);
                 return copy;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
-                Type et = t.GetGenericArguments()[0];
                 var src = (IList)value;
                 var copy = (IList)Activator.CreateInstance(t, src.Count);
                 foreach (object item in src) copy.Add(CopyValue(item, map, depth));
                 return copy;
             }
             if (!IsSerializable(t) || depth >= 10) return null;
-            object result = t.IsValueType ? Activator.CreateInstance(t) : NewPlain(t);
+            object result = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
             CopyFields(value, result, map, depth + 1);
             return result;
-        }
-
-        static object NewPlain(Type t)
-        {
-            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                return Activator.CreateInstance(t, true);
-            return RuntimeHelpers.GetUninitializedObject(t);
         }
     }
 }

@@ -3,14 +3,14 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1 }
 
     public sealed class Camera : Behaviour
     {
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public float fieldOfView = 60f;
-        public float farClipPlane = 1000f;
+        // Field of view 60 degrees, far plane 1000.
+        static readonly float s_focal = Screen.height * 0.5f / (float)Math.Tan(60f * Mathf.Deg2Rad * 0.5f);
 
         // The first active, enabled camera tagged "MainCamera".
         public static Camera main
@@ -26,44 +26,38 @@ namespace UnityEngine
         }
 
         // Point in the camera's space (z = depth in front of it).
-        internal Vector3 ToView(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
-
-        internal float FocalPixels => Screen.height * 0.5f / (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f);
+        Vector3 ToView(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
 
         // Perspective projection onto the 1280x720 screen, origin bottom left; z is the depth.
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 v = ToView(position);
-            float f = FocalPixels / (v.z == 0f ? 1e-5f : v.z);
+            float f = s_focal / (v.z == 0f ? 1e-5f : v.z);
             return new Vector3(Screen.width * 0.5f + v.x * f, Screen.height * 0.5f + v.y * f, v.z);
         }
 
         internal bool Sees(Vector3 world)
         {
             Vector3 v = ToView(world);
-            if (v.z <= 0f || v.z > farClipPlane) return false;
-            float halfH = v.z * Screen.height * 0.5f / FocalPixels;
+            if (v.z <= 0f || v.z > 1000f) return false;
+            float halfH = v.z * Screen.height * 0.5f / s_focal;
             float halfW = halfH * Screen.width / Screen.height;
             return Math.Abs(v.y) <= halfH && Math.Abs(v.x) <= halfW;
         }
     }
 
-    public class Renderer : Component
+    public class MeshRenderer : Component
     {
-        [SerializeField] bool m_Enabled = true;
         bool m_visible;
-
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => m_visible;
 
         // After LateUpdate: a live renderer whose position lies in the main camera's view is visible;
         // changes send OnBecameVisible / OnBecameInvisible to the object's scripts.
         internal static void UpdateVisibility()
         {
             Camera cam = Camera.main;
-            foreach (Renderer r in Engine.LiveBehaviours<Renderer>())
+            foreach (MeshRenderer r in Engine.LiveBehaviours<MeshRenderer>())
             {
-                bool live = r.m_Enabled && r.gameObject.activeInHierarchy;
+                bool live = r.gameObject.activeInHierarchy;
                 bool vis = live && cam != null && cam.Sees(r.transform.position);
                 if (vis == r.m_visible) continue;
                 r.m_visible = vis;
@@ -74,6 +68,4 @@ namespace UnityEngine
             }
         }
     }
-
-    public class MeshRenderer : Renderer { }
 }

@@ -9,27 +9,12 @@ namespace UnityEngine
         internal static double s_time, s_unscaledTime;
         internal static float s_deltaTime = 1f / 30f, s_unscaledDeltaTime = 1f / 30f;
         internal static int s_frameCount;
-        static float s_timeScale = 1f;
 
         public static float time => (float)s_time;
         public static float deltaTime => s_deltaTime;
         public static float unscaledTime => (float)s_unscaledTime;
         public static float unscaledDeltaTime => s_unscaledDeltaTime;
         public static float realtimeSinceStartup => (float)s_clock.Elapsed.TotalSeconds;
-        public static int frameCount => s_frameCount;
-
-        public static float timeScale
-        {
-            get => s_timeScale;
-            set
-            {
-                if (value < 0f)
-                {
-                    Debug.LogError("Time.timeScale is out of range. Needs to be between 0 and 100.");
-                    return;
-                }
-                s_timeScale = value;
-            }
-        }
+        public static float timeScale { get; set; } = 1f;
     }
 }

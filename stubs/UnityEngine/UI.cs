@@ -13,7 +13,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Sprite() { }
         public Sprite(string name) { this.name = name; }
     }
 }
@@ -38,7 +37,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => m_calls.Add(call);
         public void RemoveListener(UnityAction call) => m_calls.Remove(call);
-        public void RemoveAllListeners() => m_calls.Clear();
 
         internal void AddPersistent(Object target, string methodName) =>
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
@@ -46,11 +44,8 @@ namespace UnityEngine.Events
         public void Invoke()
         {
             foreach (PersistentCall p in m_PersistentCalls.ToArray())
-            {
-                if (p.target == null) continue;
-                MethodInfo m = p.target.GetType().GetMethod(p.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                m?.Invoke(p.target, null);
-            }
+                if (p.target != null)
+                    p.target.GetType().GetMethod(p.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(p.target, null);
             foreach (UnityAction call in m_calls.ToArray()) call();
         }
     }
@@ -60,33 +55,21 @@ namespace UnityEngine.UI
 {
     using UnityEngine.Events;
 
-    public abstract class Graphic : MonoBehaviour
-    {
-        [SerializeField] Color m_Color = Color.white;
-        public virtual Color color { get => m_Color; set => m_Color = value; }
-    }
-
-    public class Text : Graphic
+    public class Text : MonoBehaviour
     {
         [SerializeField] string m_Text = "";
-        public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
-    public class Image : Graphic
+    public class Image : MonoBehaviour
     {
-        [SerializeField] Sprite m_Sprite;
-        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        [field: SerializeField] public Color color { get; set; } = Color.white;
+        [field: SerializeField] public Sprite sprite { get; set; }
     }
 
-    public class Selectable : MonoBehaviour { }
-
-    public class Button : Selectable
+    public class Button : MonoBehaviour
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent { }
-
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        [field: SerializeField] public UnityEvent onClick { get; private set; } = new UnityEvent();
     }
 
     public class GraphicRaycaster : MonoBehaviour { }
