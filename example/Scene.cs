@@ -243,19 +243,16 @@ public static class GameScene
         p.roleInfoPanel = SimplePanel<RoleInfoPanelMgr>("RoleInfoPanel");
         p.powerUpPanel = PowerUpPanelPrefab();
         p.specialSecondConfirmPanel = SpecialSecondConfirmPanelPrefab();
-        p.otherUpgradePanel = SimplePanel<OtherUpgradePanel>("OtherUpgradePanel");
         p.fightUIPanel = FightUIPanelPrefab();
         p.tipPanel = TipPanelPrefab();
         p.secondTipPanel = SecondTipPanelPrefab();
         p.packagePanel = PackagePanelPrefab();
         p.revivePanel = RevivePanelPrefab();
-        p.successPanel = SimplePanel<SuccessPanel>("SuccessPanel");
         p.treasureOpenPanel = SimplePanel<TreasureOpenPanel>("TreasureOpenPanel");
         // The treasure popup is a limb panel: drawn above the others, cleared with them.
         UIPanelBase treasure = p.treasureOpenPanel.GetComponent<UIPanelBase>();
         treasure.isLimbPanel = true;
         treasure.needDestroy = true;
-        p.trailRolePanel = SimplePanel<TrailRolePanel>("TrailRolePanel");
     }
 
     // The fight HUD's jump and attack buttons; wired to GameManager once it exists.
