@@ -275,8 +275,9 @@ public class CommandRunner
             }
             return;
         }
-        // A trigger that sets a flag rather than calling a method (e.g. GameManager.beginBossMode).
-        FieldInfo field = type.GetField(name, All);
+        // A trigger that sets a flag rather than calling a method (e.g. GameManager.beginBossMode);
+        // public fields only, so the stand-ins' test hooks stay out of reach.
+        FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
         if (field != null && args.Count == 1)
         {
             field.SetValue(field.IsStatic ? null : target, Convert(args[0], field.FieldType));

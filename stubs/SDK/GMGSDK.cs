@@ -5,7 +5,7 @@ using System;
 public static class GMGSDK
 {
     // Test hook: the result of the next video only (reset to NotAct once answered).
-    public static AdPlayResultCode nextResult = AdPlayResultCode.NotAct;
+    internal static AdPlayResultCode nextResult = AdPlayResultCode.NotAct;
 
     public static void ShowAdAndVideo(int position, Action<bool, PushType, AdPlayResultCode, int> callback)
     {

@@ -1,11 +1,15 @@
 // Stand-in for the publisher's SDK: the billing service. No payment can be made here, so every deal
 // answers Cancel and changes nothing, unless a test has set nextResult for the next deal.
 using System;
+using System.Runtime.CompilerServices;
+
+// Only the tests reach the billing and ad hooks.
+[assembly: InternalsVisibleTo("Tests")]
 
 public static class LPayLogicManager
 {
     // Test hook: the answer to the next deal only (reset to Cancel once answered).
-    public static PayResultCode nextResult = PayResultCode.Cancel;
+    internal static PayResultCode nextResult = PayResultCode.Cancel;
 
     public static void dealBuy(object ctx, int itemId, int count, bool needCheckConfirm, Action<PayResult, int, int> cb)
     {
