@@ -47,19 +47,7 @@ public class FightUIPanelMgr : UIPanelBase
 
 	public static void SetOpenSelf()
 	{
-		if (instance == null) {
-			UImgr.SetOpenSelf (UImgr.instance.uipanels.fightUIPanel);
-		} else {
-			UImgr.SetShowPanel (instance.gameObject);
-		}
-
-		UImgr.instance.SetAddCurPanel (instance.gameObject);
-		UImgr.instance.SetAddEscAction (instance.SetExitSelf);
-	}
-
-	public void SetExitSelf()
-	{
-		GameHelper.SetActiveSafely(this.gameObject, false);
+		SetOpenPanel (instance, UImgr.instance.uipanels.fightUIPanel);
 	}
 
 	public void SetActiveFightUIBackImg(bool isactive)

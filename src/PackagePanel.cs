@@ -14,19 +14,7 @@ public class PackagePanel : UIPanelBase
 
 	public static void SetOpenSelf()
 	{
-		if (instance == null) {
-			UImgr.SetOpenSelf (UImgr.instance.uipanels.packagePanel);
-		} else {
-			UImgr.SetShowPanel (instance.gameObject);
-		}
-
-		UImgr.instance.SetAddCurPanel (instance.gameObject);
-		UImgr.instance.SetAddEscAction (instance.SetExitSelf);
-	}
-
-	public void SetExitSelf()
-	{
-		GameHelper.SetActiveSafely(this.gameObject, false);
+		SetOpenPanel (instance, UImgr.instance.uipanels.packagePanel);
 	}
 
 	public void SetBackFunc()

@@ -17,21 +17,9 @@ public class PowerUpPanel : UIPanelBase
 
 	public static void SetOpenSelf(int totalPower)
 	{
-		if (instance == null) {
-			UImgr.SetOpenSelf (UImgr.instance.uipanels.powerUpPanel);
-		} else {
-			UImgr.SetShowPanel (instance.gameObject);
-		}
+		SetOpenPanel (instance, UImgr.instance.uipanels.powerUpPanel);
 
 		instance.powerText.text = totalPower.ToString ();
-
-		UImgr.instance.SetAddCurPanel (instance.gameObject);
-		UImgr.instance.SetAddEscAction (instance.SetExitSelf);
-	}
-
-	public void SetExitSelf()
-	{
-		GameHelper.SetActiveSafely(this.gameObject, false);
 	}
 
 	public void SetBackFunc()

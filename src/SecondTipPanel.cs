@@ -17,21 +17,9 @@ public class SecondTipPanel : UIPanelBase
 
 	public static void SetOpenSelf(string str)
 	{
-		if (instance == null) {
-			UImgr.SetOpenSelf (UImgr.instance.uipanels.secondTipPanel);
-		} else {
-			UImgr.SetShowPanel (instance.gameObject);
-		}
+		SetOpenPanel (instance, UImgr.instance.uipanels.secondTipPanel);
 
 		instance.tipText.text = str;
-
-		UImgr.instance.SetAddCurPanel (instance.gameObject);
-		UImgr.instance.SetAddEscAction (instance.SetExitSelf);
-	}
-
-	public void SetExitSelf()
-	{
-		GameHelper.SetActiveSafely(this.gameObject, false);
 	}
 
 	// Closed through the back stack, as the back key does.

@@ -24,20 +24,13 @@ public class SpecialSecondConfirmPanel : UIPanelBase
 
 	public static void SetOpenSelf(Callback_Void_Void succ, string content, string money, string thing, Callback_Void_Void lose)
 	{
-		if (instance == null) {
-			UImgr.SetOpenSelf (UImgr.instance.uipanels.specialSecondConfirmPanel);
-		} else {
-			UImgr.SetShowPanel (instance.gameObject);
-		}
+		SetOpenPanel (instance, UImgr.instance.uipanels.specialSecondConfirmPanel);
 
 		instance.contentText.text = content;
 		instance.tipText.text = ConstString.whetherSpend + money + ConstString.buy + thing;
 
 		succCallBack = succ;
 		loseCallBack = lose;
-
-		UImgr.instance.SetAddCurPanel (instance.gameObject);
-		UImgr.instance.SetAddEscAction (instance.SetExitSelf);
 	}
 
 	public void SetBtnYes()
@@ -56,11 +49,6 @@ public class SpecialSecondConfirmPanel : UIPanelBase
 		if (callback != null) {
 			callback ();
 		}
-	}
-
-	void SetExitSelf()
-	{
-		GameHelper.SetActiveSafely(this.gameObject, false);
 	}
 
 	// Closes the panel and drops both callbacks before either runs. As WhetherContinuePanel: in a

@@ -17,19 +17,12 @@ public class TipPanel : UIPanelBase
 
 	public static void SetOpenSelf(string str)
 	{
-		if (instance == null) {
-			UImgr.SetOpenSelf (UImgr.instance.uipanels.tipPanel);
-		} else {
-			UImgr.SetShowPanel (instance.gameObject);
-		}
+		SetOpenPanel (instance, UImgr.instance.uipanels.tipPanel);
 
 		instance.tipText.text = str;
 		if (UImgr.isInFighting) {
 			Tools.PauseGame ();
 		}
-
-		UImgr.instance.SetAddCurPanel (instance.gameObject);
-		UImgr.instance.SetAddEscAction (instance.SetExitSelf);
 	}
 
 	public void SetBtnNo()
@@ -44,10 +37,5 @@ public class TipPanel : UIPanelBase
 		} else {
 			UImgr.instance.SetExecuteEscAction ();
 		}
-	}
-
-	public void SetExitSelf()
-	{
-		GameHelper.SetActiveSafely(this.gameObject, false);
 	}
 }

@@ -14,18 +14,6 @@ public class TreasureOpenPanel : UIPanelBase
 
 	public static void SetOpenSelf()
 	{
-		if (instance == null) {
-			UImgr.SetOpenSelf (UImgr.instance.uipanels.treasureOpenPanel);
-		} else {
-			UImgr.SetShowPanel (instance.gameObject);
-		}
-
-		UImgr.instance.SetAddCurPanel (instance.gameObject);
-		UImgr.instance.SetAddEscAction (instance.SetExitSelf);
-	}
-
-	public void SetExitSelf()
-	{
-		GameHelper.SetActiveSafely(this.gameObject, false);
+		SetOpenPanel (instance, UImgr.instance.uipanels.treasureOpenPanel);
 	}
 }

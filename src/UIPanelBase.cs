@@ -11,4 +11,27 @@ public class UIPanelBase : MonoBehaviour
     public bool isNeedRoleInfoPanel;
     // Destroyed by UImgr.SetClearLimbPanels.
     public bool needDestroy;
+
+    /// <summary>
+    /// Opens a panel the way WeaponPanel does: created from the prefab the first time (its Awake
+    /// sets instance), reshown after, then pushed with its back action.
+    /// </summary>
+    protected static void SetOpenPanel(UIPanelBase instance, GameObject prefab)
+    {
+        if (instance == null)
+        {
+            instance = UImgr.SetOpenSelf(prefab).GetComponent<UIPanelBase>();
+        }
+        else
+        {
+            UImgr.SetShowPanel(instance.gameObject);
+        }
+        UImgr.instance.SetAddCurPanel(instance.gameObject);
+        UImgr.instance.SetAddEscAction(instance.SetExitSelf);
+    }
+
+    public void SetExitSelf()
+    {
+        GameHelper.SetActiveSafely(this.gameObject, false);
+    }
 }
