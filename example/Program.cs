@@ -16,6 +16,7 @@ using UnityEngine.UI;
 ///   key K                          KeyCode K pressed for one frame
 ///   click PATH                     invokes the Button at that scene path, then one frame
 ///   call PATH Type.Method [args]   what a screen or trigger outside the game's files calls
+///                                  (public members only; never the inventory's saved records)
 ///                                  (Type.field value sets a flag, as a trigger does, or a
 ///                                  saved setting: Type.property value, or a table entry:
 ///                                  Type.table key value)
@@ -23,7 +24,7 @@ using UnityEngine.UI;
 ///                                  scene path or a prefab's Resources path)
 ///   show PATH Type.member[.member] prints that value (private fields too; a number member
 ///                                  is an array/list index or a Transform's child; Method(a,b)
-///                                  calls with arguments)
+///                                  calls a public method that returns a value)
 ///   quit
 /// Lines starting with # are comments.
 /// </summary>
@@ -106,6 +107,8 @@ public static class Program
 public class CommandRunner
 {
     const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+    // A screen or trigger reaches the game through its public members only.
+    const BindingFlags Public = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
 
     public bool Run(string line)
     {
@@ -255,8 +258,13 @@ public class CommandRunner
         Type type = FindType(typeAndMethod.Substring(0, dot));
         string name = typeAndMethod.Substring(dot + 1);
         object target = Target(path, type);
+        // What the player owns changes only through the game's code, so a purchase stays behind billing.
+        if ((type == typeof(PlayerPrefs) || type == typeof(LPlayerUtils)) && args.Count > 0 && args[0].StartsWith("item_"))
+        {
+            throw new Exception("the inventory's saved records change only through the game");
+        }
 
-        foreach (MethodInfo m in type.GetMethods(All).Where(x => x.Name == name && (target != null || x.IsStatic)))
+        foreach (MethodInfo m in type.GetMethods(Public).Where(x => x.Name == name && (target != null || x.IsStatic)))
         {
             object[] values;
             if (!TryConvertArgs(m.GetParameters(), args, out values))
@@ -291,13 +299,13 @@ public class CommandRunner
             return;
         }
         // A saved setting (e.g. UImgr.guideIndex) is a property.
-        PropertyInfo prop = type.GetProperty(name, All);
-        if (prop != null && prop.CanWrite && args.Count == 1)
+        PropertyInfo prop = type.GetProperty(name, Public);
+        if (prop != null && prop.SetMethod != null && prop.SetMethod.IsPublic && args.Count == 1)
         {
             prop.SetValue(prop.SetMethod.IsStatic ? null : target, Convert(args[0], prop.PropertyType));
             return;
         }
-        throw new Exception("no " + name + " on " + type.Name + " taking (" + string.Join(", ", args) + ")");
+        throw new Exception("no public " + name + " on " + type.Name + " taking (" + string.Join(", ", args) + ")");
     }
 
     static bool TryConvertArgs(ParameterInfo[] ps, List<string> args, out object[] values)
@@ -418,7 +426,7 @@ public class CommandRunner
 
     /// <summary>
     /// Reads Type.member[.member...] from the component at path: fields (any visibility),
-    /// properties, or methods without arguments.
+    /// properties, or public methods that return a value.
     /// </summary>
     static object Show(string path, string expr)
     {
@@ -450,7 +458,7 @@ public class CommandRunner
         if (open > 0 && name.EndsWith(")"))
         {
             List<string> args = name.Substring(open + 1, name.Length - open - 2).Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
-            foreach (MethodInfo m in type.GetMethods(All).Where(x => x.Name == name.Substring(0, open)))
+            foreach (MethodInfo m in type.GetMethods(Public).Where(x => x.Name == name.Substring(0, open) && x.ReturnType != typeof(void)))
             {
                 object[] values;
                 if (TryConvertArgs(m.GetParameters(), args, out values)) return m.Invoke(m.IsStatic ? null : obj, values);
@@ -462,10 +470,10 @@ public class CommandRunner
             if (f != null) return f.GetValue(f.IsStatic ? null : obj);
             PropertyInfo p = t.GetProperty(name, All | BindingFlags.DeclaredOnly);
             if (p != null) return p.GetValue(p.GetMethod.IsStatic ? null : obj);
-            MethodInfo m = t.GetMethod(name, All | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-            if (m != null) return m.Invoke(m.IsStatic ? null : obj, null);
+            MethodInfo m = t.GetMethod(name, Public | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+            if (m != null && m.ReturnType != typeof(void)) return m.Invoke(m.IsStatic ? null : obj, null);
         }
-        throw new Exception("no member " + name + " on " + type.Name);
+        throw new Exception("no member " + name + " on " + type.Name + " (show runs public methods that return a value)");
     }
 
     static string Format(object value)

@@ -20,9 +20,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class GameScene
 {
-    // Every object made by the build, so the inspector defaults can be applied at its end.
-    static List<GameObject> s_made = new List<GameObject>();
-
     /// <summary>
     /// Wipes the engine, resets the game's static state to a fresh process, sets the fight flag
     /// (the menus set it before they load the fight) and loads the scene.
@@ -32,7 +29,6 @@ public static class GameScene
         EngineHost.Reset();
         ResetStatics();
         UImgr.isInFighting = inFighting;
-        s_made = new List<GameObject>();
         EngineHost.LoadScene(BuildScene);
     }
 
@@ -72,7 +68,6 @@ public static class GameScene
         BuildPetsAndMounts();
         BuildRoads();
         BuildManagers(ui);
-        ApplyInspectorDefaults();
     }
 
     // ------------------------------------------------------------------ helpers
@@ -84,7 +79,6 @@ public static class GameScene
         {
             go.transform.SetParent(parent, false);
         }
-        s_made.Add(go);
         return go;
     }
 
@@ -109,7 +103,7 @@ public static class GameScene
     static Image UIImage(string name, Transform parent)
     {
         Image img = UINode(name, parent, typeof(Image)).GetComponent<Image>();
-        img.sprite = new Sprite(name);
+        img.sprite = Resources.Load<Sprite>(name);
         return img;
     }
 
@@ -120,7 +114,7 @@ public static class GameScene
     static Button UIButton(string name, Transform parent, UnityAction onClick = null)
     {
         GameObject go = UINode(name, parent, typeof(Image), typeof(Button));
-        go.GetComponent<Image>().sprite = new Sprite(name);
+        go.GetComponent<Image>().sprite = Resources.Load<Sprite>(name);
         Button b = go.GetComponent<Button>();
         if (onClick != null)
         {
@@ -149,61 +143,6 @@ public static class GameScene
         return root;
     }
 
-    /// <summary>
-    /// What Unity's serializer gives fields the inspector left empty: empty arrays, lists and
-    /// strings, and a new object for a serializable class.
-    /// </summary>
-    static void ApplyInspectorDefaults()
-    {
-        foreach (GameObject go in s_made)
-        {
-            foreach (Component c in go.GetComponents<Component>())
-            {
-                if (c is MonoBehaviour)
-                {
-                    FillDefaults(c, 0);
-                }
-            }
-        }
-    }
-
-    static void FillDefaults(object obj, int depth)
-    {
-        if (depth > 4) return;
-        for (Type t = obj.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-                Type ft = f.FieldType;
-                object value = f.GetValue(obj);
-                if (ft == typeof(string))
-                {
-                    if (value == null) f.SetValue(obj, "");
-                }
-                else if (ft.IsArray && ft.GetArrayRank() == 1)
-                {
-                    if (value == null) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
-                }
-                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-                {
-                    if (value == null) f.SetValue(obj, Activator.CreateInstance(ft));
-                }
-                else if (ft.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
-                         && ft.IsDefined(typeof(SerializableAttribute), false) && (ft.Namespace == null || !ft.Namespace.StartsWith("System")))
-                {
-                    if (value == null)
-                    {
-                        value = Activator.CreateInstance(ft, true);
-                        f.SetValue(obj, value);
-                    }
-                    FillDefaults(value, depth + 1);
-                }
-            }
-        }
-    }
-
     // ------------------------------------------------------------------ UI
 
     static UImgr BuildUImgr()
@@ -216,6 +155,8 @@ public static class GameScene
         // Level 1 of the normal levels is the one the menus chose.
         ui.currentLevelType = LevelType.Normal;
         ui.curLevelId = 1;
+        // The panel guide is on until SetInitDatas finds every level unlocked.
+        ui._isNeedGuide = true;
 
         GameObject uiCamera = Node("UICamera", root.transform, typeof(Camera));
         uiCamera.transform.localPosition = new Vector3(0, 0, -3000);
@@ -322,14 +263,14 @@ public static class GameScene
     static GameObject SimplePanel<T>(string name) where T : UIPanelBase
     {
         GameObject root = UINode(name, null, typeof(Image), typeof(T));
-        root.GetComponent<Image>().sprite = new Sprite(name + "Background");
+        root.GetComponent<Image>().sprite = Resources.Load<Sprite>(name + "Background");
         return Prefab(root);
     }
 
     static GameObject LoadingPanelPrefab()
     {
         GameObject root = UINode("LoadingPanel", null, typeof(Image), typeof(LoadingPanelMgr));
-        root.GetComponent<Image>().sprite = new Sprite("LoadingBackground");
+        root.GetComponent<Image>().sprite = Resources.Load<Sprite>("LoadingBackground");
         UIText("LoadingText", root.transform, "Loading...");
         return Prefab(root);
     }

@@ -21,11 +21,11 @@ public static class GameHelper
     }
 
     /// <summary>
-    /// Sets the image's sprite by name (the art is a placeholder named after the sprite).
+    /// Sets the image's sprite by name, loaded from Resources.
     /// </summary>
     public static void SetSprite(Image img, string spriteName)
     {
-        img.sprite = new Sprite(spriteName);
+        img.sprite = Resources.Load<Sprite>(spriteName);
     }
 
     public static bool GetIsPlayer(this Component c)

@@ -21,8 +21,11 @@ public class GroundManager : MonoBehaviour
         }
     }
 
-    [HideInInspector] public Road currentRoad;
-    [HideInInspector] public Road m_preRoad;
+    [HideInInspector]
+
+    public Road currentRoad;
+    [HideInInspector]
+    public Road m_preRoad;
 
     private List<string> m_roadNames = new List<string>();
     private List<Road> m_roads = new List<Road>();

@@ -188,11 +188,10 @@ public class GuideMgr : MonoBehaviour
         guideui._inRoad = inRoad;
         guideui.ShowGuid(talks, !inRoad);  //inRoad为false说明UI里面就算新手指导结束
 
-        // Saves the finger under this panel so CheckFingers can rebuild it later. The button name
-        // comes from the current step, not from btnName.
+        // Saves the finger under this panel so CheckFingers can rebuild it later.
         if (!guideui._inRoad)  //是UI里的新手指导，就保存当前取消掉
         {
-            SaveFingers(guideui._fingerObj, panelName, _guideContexts[_currentGuideIndex]._buttonName);
+            SaveFingers(guideui._fingerObj, panelName, btnName);
         }
     }
 
@@ -251,7 +250,7 @@ public class GuideMgr : MonoBehaviour
                 Debug.LogError("找不到 '" + _guideContexts[_currentGuideIndex]._buttonName + "'");
             }
 
-            guideui.ShowGuid(_guideContexts[_currentGuideIndex]._talks);
+            guideui.ShowGuid(new List<TalkContext>(_guideContexts[_currentGuideIndex]._talks));
 
             //save the finger to for tell player is still guide
             SaveFingers(guideui._fingerObj, panelName, _guideContexts[_currentGuideIndex]._buttonName);

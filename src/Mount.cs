@@ -10,7 +10,9 @@ public class Mount : MonoBehaviour
     // Where the player model sits (the mount itself when empty)
     public Transform m_seat;
 
-    [HideInInspector] public float m_hp;
+    [HideInInspector]
+
+    public float m_hp;
     public Callback_Void_FF m_hpCallBack;
 
     void Awake()

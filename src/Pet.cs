@@ -8,7 +8,9 @@ public class Pet : MonoBehaviour
     public Vector3 m_offset = new Vector3(-1.2f, 1.5f, -1f);
     public float m_followSpeed = 10;
 
-    [HideInInspector] public Transform m_owner;
+    [HideInInspector]
+
+    public Transform m_owner;
 
     void LateUpdate()
     {

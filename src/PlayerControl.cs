@@ -7,11 +7,16 @@ using UnityEngine;
 /// </summary>
 public class PlayerControl : MonoBehaviour
 {
-    [HideInInspector] public PlayerFlags m_flags;
-    [HideInInspector] public PlayerPhysics m_physics;
-    [HideInInspector] public PlayerStateMachine m_stateMachine;
-    [HideInInspector] public Mount m_mount;
-    [HideInInspector] public Pet currentPet;
+    [HideInInspector]
+    public PlayerFlags m_flags;
+    [HideInInspector]
+    public PlayerPhysics m_physics;
+    [HideInInspector]
+    public PlayerStateMachine m_stateMachine;
+    [HideInInspector]
+    public Mount m_mount;
+    [HideInInspector]
+    public Pet currentPet;
 
     public Callback_Void_FF m_mounteneryChangeCallback;
 
@@ -24,12 +29,14 @@ public class PlayerControl : MonoBehaviour
     // Equipment (-1 = none)
     public int m_testRoleID = 0;
     public int m_testMountID = -1;
-    [HideInInspector] public int originMountId = -1;
+    [HideInInspector]
+    public int originMountId = -1;
     public int m_testPetID = -1;
     public int m_testWingId = -1;
 
     public float m_maxMountEnergyPoint = 100;
-    [HideInInspector] public float m_currentMountEnergyPoint;
+    [HideInInspector]
+    public float m_currentMountEnergyPoint;
 
     // Tuning
     public float m_maxHp = 3;
@@ -253,7 +260,7 @@ public class PlayerControl : MonoBehaviour
     /// <summary>
     /// Puts the player on mount id (replacing the current one). Does nothing if no such prefab.
     /// </summary>
-    internal void SetRideMount(int id)
+    public void SetRideMount(int id)
     {
         GameObject prefab = Resources.Load("Mount/Mount" + id) as GameObject;
         if (prefab == null)

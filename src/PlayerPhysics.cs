@@ -24,7 +24,7 @@ public class PlayerPhysics
     }
 
     // Speed of the current ride: the original speed, times the mount's multiple when mounted.
-    internal void SetRestoreSpeed()
+    public void SetRestoreSpeed()
     {
         m_moveSpeed = m_player.m_mount != null ? m_originalMoveSpeed * m_player.m_mount.m_speedMultiple : m_originalMoveSpeed;
     }

@@ -8,7 +8,8 @@ public class Road : MonoBehaviour
     public float length = 50;
     public Transform StartPoint;
     // Cache of the child "BirthPos", filled by GameManager
-    [HideInInspector] public Transform birthTran;
+    [HideInInspector]
+    public Transform birthTran;
 
     void Awake()
     {

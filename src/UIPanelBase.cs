@@ -14,7 +14,8 @@ public class UIPanelBase : MonoBehaviour
 
     /// <summary>
     /// Opens a panel the way WeaponPanel does: created from the prefab the first time (its Awake
-    /// sets instance), reshown after, then pushed with its back action.
+    /// sets instance), reshown after, with its role-info panel where it needs one, then pushed
+    /// with its back action.
     /// </summary>
     protected static void SetOpenPanel(UIPanelBase instance, GameObject prefab)
     {
@@ -26,6 +27,7 @@ public class UIPanelBase : MonoBehaviour
         {
             UImgr.SetShowPanel(instance.gameObject);
         }
+        UImgr.SetOpenOtherThings(instance);
         UImgr.instance.SetAddCurPanel(instance.gameObject);
         UImgr.instance.SetAddEscAction(instance.SetExitSelf);
     }

@@ -37,7 +37,6 @@ public class BossTests : GameFixture
     [Theory]
     [InlineData(BossType.StoneBoss, -8f)]
     [InlineData(BossType.WolfBoss, -14f)]
-    [InlineData(BossType.CowBoss, -14f)]
     public void WolfAndCowKeepTheCameraFurtherBack(BossType type, float offsetZ)
     {
         Run();

@@ -25,6 +25,7 @@ public abstract class GameFixture : IDisposable
                 errors.Add(condition);
         };
         Application.logMessageReceived += m_onLog;
+        EngineHost.SetPlatform(RuntimePlatform.WindowsPlayer, false);
     }
 
     /// <summary>Builds the example's scene (the fight flag set, as the menus would) and runs one frame.</summary>

@@ -12,18 +12,12 @@ public class GuideTests : GameFixture
     static void Next(GuideUI g) { g._btnClickToNext.onClick.Invoke(); EngineHost.Frame(); }
     static void Press(string path) { GameObject.Find(path).GetComponent<Button>().onClick.Invoke(); EngineHost.Frame(); }
 
-    void BuildForPanels()
-    {
-        Build();
-        UImgr.instance._isNeedGuide = true;
-    }
-
     void OpenWeapon() { WeaponPanel.SetOpenSelf(); EngineHost.Frame(); }
 
     [Fact]
     public void PanelGuideTalksOneByOneThenPointsAtTheLiftedButtonAndItsClickAdvancesTheStep()
     {
-        BuildForPanels();
+        Build();
         WeaponPanel.SetOpenSelf();
         Assert.Empty(Guides("WeaponPanel"));
         EngineHost.Frame();
@@ -64,9 +58,9 @@ public class GuideTests : GameFixture
     }
 
     [Fact]
-    public void AStepShowsOnceOnAPanelContainingItsNameUntilTheStageEndsWhichClearsFingersAndSaves()
+    public void AStepShowsOnceOnAPanelContainingItsNameUntilTheStageEndsWhichClearsFingersShowsItAgainAndSaves()
     {
-        BuildForPanels();
+        Build();
         Guide._guideContexts[0]._panelName = "Weapon";
         TipPanel.SetOpenSelf("tip");
         EngineHost.Frame();
@@ -75,7 +69,12 @@ public class GuideTests : GameFixture
         WeaponPanel.instance.SetExitSelf();
         OpenWeapon();
         Assert.Single(Guides("WeaponPanel"));
-        GameObject finger = Guides("WeaponPanel")[0]._fingerObj;
+        Guide.CurStageGuideComplet();
+        WeaponPanel.instance.SetExitSelf();
+        OpenWeapon();
+        GuideUI again = Guides("WeaponPanel").Last();
+        Assert.Equal("This is your weapon.", again._dialgueText.text);
+        GameObject finger = again._fingerObj;
         Guide.CurGuideComplet();
         Guide.CurGuideComplet();
         Guide.CurStageGuideComplet();
@@ -88,23 +87,31 @@ public class GuideTests : GameFixture
     [Fact]
     public void AReopenedPanelWhoseFingerWasDestroyedGetsOnlyTheFingerBack()
     {
-        BuildForPanels();
+        Build();
         OpenWeapon();
-        Object.Destroy(WeaponPanel.instance.gameObject);
-        EngineHost.Frame();
-        OpenWeapon();
-        GuideUI g = Guides("WeaponPanel").Single();
-        Assert.Same(WeaponPanel.instance.btnOneKeyFullLevel.transform, g._fingerObj.transform.parent);
+        GuideUI g = null;
+        // The second time the step is past the last one, and the finger is rebuilt from what was saved.
+        for (int i = 0; i < 2; i++)
+        {
+            Object.Destroy(WeaponPanel.instance.gameObject);
+            EngineHost.Frame();
+            OpenWeapon();
+            g = Guides("WeaponPanel").Single();
+            Assert.Same(WeaponPanel.instance.btnOneKeyFullLevel.transform, g._fingerObj.transform.parent);
+            Guide.CurGuideComplet();
+            Guide.CurGuideComplet();
+        }
         Assert.False(g._blackBackground.activeSelf);
         Assert.False(g._btnClickToNext.transform.parent.gameObject.activeSelf);
         Press("UImgr/WeaponPanel(Clone)/BtnOneKeyFullLevel");
-        Assert.Equal(0, Guide.GetCurrentFinger());
+        Assert.Equal(4, Guide.GetCurrentFinger());
+        Assert.Empty(errors);
     }
 
     [Fact]
     public void AStepButtonMissingFromThePanelLogsAnError()
     {
-        BuildForPanels();
+        Build();
         Guide._guideContexts[0]._buttonName = "BtnNone";
         OpenWeapon();
         Assert.Contains("找不到 'BtnNone'", errors);
@@ -236,7 +243,7 @@ public class GuideTests : GameFixture
     [Fact]
     public void KeyPDeletesTheSavedStepAndReplaysInGameGuideZeroAndKeyLFinishesTheStage()
     {
-        BuildForPanels();
+        Build();
         OpenWeapon();
         GameObject finger = Guides("WeaponPanel")[0]._fingerObj;
         EngineHost.PressKey(KeyCode.P);

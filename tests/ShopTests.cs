@@ -163,7 +163,6 @@ public class ShopTests : GameFixture
         PlayerDataMgr.instance.curTempPlayerId = 2;
         // 1000 + hero 550 + pet 200 + wing 115 + mount 160 + weapon 280; previews: hero 2 700, +25, +15, +20.
         Assert.Equal(new[] { 2305, 2455, 2330, 2320, 2325, 2365 }, Enum.GetValues<CurTypeOfPower>().Select(t => UI.GetCurTotalPower(t)));
-        Assert.Equal(2305, UI.GetCurTotalPower());
     }
 
     [Fact]

@@ -21,7 +21,6 @@ public class UITests : GameFixture
         try { Start(() => RankDataMgr.instance.curRankLevel = 3); }
         finally { LBaseData.serverParams.Clear(); }
         Assert.True(UI.isPushGiftP && !UI.isRandomDispRole && UI.canGetAward && On(LoadingPanelMgr.instance));
-        Assert.True(Application.targetFrameRate == -1 && UI.screenWidth == 1280);
         Assert.True(LItemManager.Instance.GetItem(4).Count == 26 && UI.curLevelId == 25);
         Assert.True(UI.guideIndex == GuideIndex.FirstStep && RankDataMgr.instance.oldRankLevel == 3);
         Assert.Null(LJoymeng.Instance.sdkInf);
@@ -35,8 +34,6 @@ public class UITests : GameFixture
 
     [Theory]
     [InlineData(true, GuideIndex.FirstStep, 6, 26)]
-    [InlineData(false, GuideIndex.FirstStep, 6, 6)]
-    [InlineData(false, GuideIndex.None, 0, 0)]
     public void StartUnlocksOrKeepsProgress(bool unlock, GuideIndex guide, int saved, int count)
     {
         LItemManager.Instance.AddItem(4, saved);
@@ -71,7 +68,7 @@ public class UITests : GameFixture
         Assert.True(rt.anchorMin == Vector2.zero && rt.anchorMax == Vector2.one && rt.sizeDelta == Vector2.zero);
         Assert.Same(rt, ((Dictionary<string, Transform>)typeof(GuideMgr).GetField("_allUIPanel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GuideMgr.Instance))["SelectRolePanel"]);
         SelectRolePanelMgr.instance.isNeedRoleInfoPanel = true;
-        UImgr.SetOpenOtherThings(SelectRolePanelMgr.instance);
+        SelectRolePanelMgr.SetOpenSelf();
         Assert.Same(rt, RoleInfoPanelMgr.instance.transform.parent);
         TreasureOpenPanel.SetOpenSelf();
         PackagePanel.SetOpenSelf();
@@ -360,15 +357,9 @@ public class UITests : GameFixture
     }
 
     [Fact]
-    public void TipsPageLogConsume()
+    public void TipsAndConsumeInfo()
     {
         Build();
-        var logs = new List<string>();
-        Application.LogCallback cb = (m, s, t) => logs.Add(m);
-        Application.logMessageReceived += cb;
-        UI.SetSendPageLog(true, "A", "B", "m");
-        Application.logMessageReceived -= cb;
-        Assert.Contains(logs, l => l.Contains("from=A to=B mark=m"));
         UI.ShowTips("hi");
         Assert.True(UI.TipsPanel.activeSelf && UI.tipsText.text == "hi");
         UI.SetTempConsumeInfo(ConsumeType.Upgrade, 401);

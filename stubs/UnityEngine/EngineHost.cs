@@ -26,8 +26,6 @@ namespace UnityEngine
             Time.s_deltaTime = Time.s_unscaledDeltaTime = frameStep;
             Time.s_frameCount = 0;
             Time.timeScale = 1f;
-            Application.platform = RuntimePlatform.WindowsPlayer;
-            Application.isEditor = false;
             Application.targetFrameRate = -1;
             quitRequested = false;
         }

@@ -80,6 +80,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
+            if (c is MonoBehaviour) Cloner.FillDefaults(c, 0);
             m_components.Add(c);
             return c;
         }

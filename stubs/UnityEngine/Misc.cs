@@ -165,6 +165,14 @@ namespace UnityEngine
             return s_loaded[path] = new TextAsset(File.ReadAllText(file, Encoding.UTF8)) { name = Path.GetFileName(path) };
         }
 
+        // A sprite whose art is missing is a blank placeholder of that name.
+        public static T Load<T>(string path) where T : Object
+        {
+            Object obj = Load(path);
+            if (obj == null && typeof(T) == typeof(Sprite)) obj = s_loaded[path] = new Sprite { name = Path.GetFileName(path) };
+            return obj as T;
+        }
+
         // Nothing is held that is not in use.
         public static void UnloadUnusedAssets() { }
     }

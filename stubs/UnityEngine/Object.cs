@@ -115,6 +115,26 @@ namespace UnityEngine
             return s_fields[type] = list.ToArray();
         }
 
+        // What the serializer gives a script's fields left empty when it is added: empty strings,
+        // arrays and lists, and a new object for a serializable class.
+        internal static void FillDefaults(object obj, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(obj.GetType()))
+            {
+                Type t = f.FieldType;
+                object value = f.GetValue(obj);
+                if (t == typeof(string) || t.IsArray)
+                {
+                    if (value == null) f.SetValue(obj, t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : "");
+                }
+                else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && depth < 10)
+                {
+                    if (value == null) f.SetValue(obj, value = Activator.CreateInstance(t, true));
+                    if (!(value is IList)) FillDefaults(value, depth + 1);
+                }
+            }
+        }
+
         static bool IsSerializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;

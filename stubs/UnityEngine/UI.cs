@@ -11,9 +11,10 @@ namespace UnityEngine
         public int sortingOrder;
     }
 
+    // Unity's Sprite has no public constructor: scripts get one from Resources.Load<Sprite>.
     public class Sprite : Object
     {
-        public Sprite(string name) { this.name = name; }
+        internal Sprite() { }
     }
 }
 
