@@ -22,7 +22,6 @@ public class GroundManager : MonoBehaviour
     }
 
     [HideInInspector]
-
     public Road currentRoad;
     [HideInInspector]
     public Road m_preRoad;

@@ -11,7 +11,6 @@ public class Mount : MonoBehaviour
     public Transform m_seat;
 
     [HideInInspector]
-
     public float m_hp;
     public Callback_Void_FF m_hpCallBack;
 

@@ -9,7 +9,6 @@ public class Pet : MonoBehaviour
     public float m_followSpeed = 10;
 
     [HideInInspector]
-
     public Transform m_owner;
 
     void LateUpdate()
