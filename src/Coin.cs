@@ -53,7 +53,7 @@ public class Coin : RecycleAble
             {
                 MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsFight[54], MusicType.Sound, false);
             }
-            GameManager.instance.AddScore(100);
+            GameManager.instance.AddScore(m_scoreNum);
             GameManager.instance.AddAchievemetnNum(AchievementType.ReceiveRedStar);
         }
 

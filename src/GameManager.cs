@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour
             m_playerID = PlayerDataMgr.instance.GetCurPlayerId();
         }
         // Levels 25 and 26 always use player id 0, whatever the saved choice is.
-        if (UImgr.instance.curLevelId == 25 || UImgr.instance.curLevelId == 26)
+        if (UImgr.instance != null && (UImgr.instance.curLevelId == 25 || UImgr.instance.curLevelId == 26))
         {
             m_playerID = 0;
         }

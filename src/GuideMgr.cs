@@ -64,8 +64,13 @@ public class GuideMgr : MonoBehaviour
     }
     void Awake()
     {
-        // This is called before the singleton check, so a second GuideMgr also survives scene
-        // loads while the first instance stays as _instance.
+        // A second GuideMgr (its scene loaded again) is destroyed, so only _instance survives
+        // scene loads.
+        if (_instance != null && _instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(this);
         if (_instance == null)
         {

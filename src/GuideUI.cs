@@ -61,8 +61,8 @@ public class GuideUI : MonoBehaviour {
             }
 
             // An override-sorting Canvas at order 100 draws the button above the blocker. The
-            // GraphicRaycaster keeps it clickable.
-            if (_contanier && !_inRoad)
+            // GraphicRaycaster keeps it clickable. In road, with talks, this waits for the last talk.
+            if (_contanier && (!_inRoad || talkContexts.Count == 0))
             {
                 Canvas canvas = _contanier.GetComponent<Canvas>();
 

@@ -37,4 +37,10 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     }
     private static object _lock = new object();
     private static bool applicationIsQuitting = false;
+
+    // Set on quit, so a destroy handler that reads Instance then gets null instead of a new object.
+    void OnApplicationQuit()
+    {
+        applicationIsQuitting = true;
+    }
 }

@@ -533,7 +533,8 @@ public class UImgr : MonoBehaviour
         }
         else if ((int)guideIndex == 0 && LItemManager.Instance.GetItem(4).Count == 0)
         {
-            LItemManager.Instance.AddItem(4, normalLevelCount + 1);
+            // A new player has level 1 unlocked.
+            LItemManager.Instance.AddItem(4, 2);
         }
         //当前关卡的赋值
         curLevelId = LItemManager.Instance.GetItem(4).Count - 1;

@@ -45,9 +45,11 @@ public class WhetherContinuePanel : UIPanelBase
 		// dialog.
 		SetBackFunc ();
 		if (yesCallBack != null) {
-			yesCallBack ();
-			// Cleared after running so one registration fires at most once.
+			// Cleared before running, so one registration fires at most once and a callback that
+			// reopens this dialog keeps its new one.
+			Callback_Void_Void callBack = yesCallBack;
 			yesCallBack = null;
+			callBack ();
 		}
 	}
 
@@ -55,8 +57,9 @@ public class WhetherContinuePanel : UIPanelBase
 	{
 		SetBackFunc ();
 		if (noCallBack != null) {
-			noCallBack ();
+			Callback_Void_Void callBack = noCallBack;
 			noCallBack = null;
+			callBack ();
 		}
 	}
 

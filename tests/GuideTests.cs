@@ -221,6 +221,20 @@ public class GuideTests : GameFixture
     }
 
     [Fact]
+    public void InGameGuideWithNoTalksLiftsItsButtonAtOnceAndThePressResumesPlay()
+    {
+        Build();
+        Guide._guideContxetsInGame[0]._talks.Clear();
+        Guide.ShowGuideWithIndex(0);
+        Canvas c = GameObject.Find("UImgr/FightUIPanel(Clone)/BtnAttack").GetComponent<Canvas>();
+        Assert.True(c != null && c.overrideSorting && c.sortingOrder == 100);
+        Assert.Equal(0f, Time.timeScale);
+        Press("UImgr/FightUIPanel(Clone)/BtnAttack");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(Guides("FightUIPanel"));
+    }
+
+    [Fact]
     public void RoleHeadResetsItsPendingActionAndGetsItBackAfterFourUnscaledSeconds()
     {
         Build();

@@ -196,6 +196,14 @@ public class ShopTests : GameFixture
         Click(d, "BtnNo");
         Assert.False(d.gameObject.activeSelf);
         Assert.Equal((panels, actions, 1, 1), (UI.curOpenedPanels.Count, UI.backActions.Count, yes, no));
+        // A callback that opens the dialog again keeps the pair it gives.
+        WhetherContinuePanel.SetOpenSelf(() => WhetherContinuePanel.SetOpenSelf(() => yes++, null, "Sure?"), null, "Leave?");
+        Click(d, "BtnYes");
+        Click(d, "BtnYes");
+        WhetherContinuePanel.SetOpenSelf(null, () => WhetherContinuePanel.SetOpenSelf(null, () => no++, "Sure?"), "Leave?");
+        Click(d, "BtnNo");
+        Click(d, "BtnNo");
+        Assert.Equal((2, 2), (yes, no));
         Assert.Empty(errors);
     }
 

@@ -22,4 +22,16 @@ public class StartTests : GameFixture
         Assert.Equal(player.position.z + CameraFollow.instace.m_offset.z, Camera.main.transform.position.z, 3);
         Assert.Empty(errors);
     }
+
+    [Fact]
+    public void AGameManagerLoadedWithNoUIManagerStillBuildsTheLevelAndThePlayer()
+    {
+        Build();
+        Object.DestroyImmediate(UImgr.instance.gameObject);
+        UImgr.instance = null;
+        GameManager second = Object.Instantiate(Game.gameObject).GetComponent<GameManager>();
+        Assert.Same(second, Game);
+        Assert.NotNull(Game.Player);
+        Assert.Empty(errors);
+    }
 }

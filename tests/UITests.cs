@@ -21,7 +21,7 @@ public class UITests : GameFixture
         try { Start(() => RankDataMgr.instance.curRankLevel = 3); }
         finally { LBaseData.serverParams.Clear(); }
         Assert.True(UI.isPushGiftP && !UI.isRandomDispRole && UI.canGetAward && On(LoadingPanelMgr.instance));
-        Assert.True(LItemManager.Instance.GetItem(4).Count == 26 && UI.curLevelId == 25);
+        Assert.True(LItemManager.Instance.GetItem(4).Count == 2 && UI.curLevelId == 1);
         Assert.True(UI.guideIndex == GuideIndex.FirstStep && RankDataMgr.instance.oldRankLevel == 3);
         Assert.Null(LJoymeng.Instance.sdkInf);
         LJoymeng.Init();
