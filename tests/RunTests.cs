@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static UnityEngine.EngineHost;
 
-/// <summary>Issue 3: the run, input, score, pickups, enemies, effects, equipment and tools.</summary>
+/// <summary>The run, input, score, pickups, enemies, effects, equipment and tools.</summary>
 public class RunTests : GameFixture
 {
     static PlayerControl P => Game.Player;
