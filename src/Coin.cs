@@ -42,7 +42,7 @@ public class Coin : RecycleAble
         {
             if (MusicMgr.instance != null)
             {
-                MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsFight[53], MusicType.Sound, false);
+                MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsFight[(int)MusicClipFight.SoundCoin], MusicType.Sound, false);
             }
             GameManager.instance.AddCoin(1);
             GameManager.instance.AddAchievemetnNum(AchievementType.ReceiveCoin);
@@ -51,7 +51,7 @@ public class Coin : RecycleAble
         {
             if (MusicMgr.instance != null)
             {
-                MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsFight[54], MusicType.Sound, false);
+                MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsFight[(int)MusicClipFight.SoundStar], MusicType.Sound, false);
             }
             GameManager.instance.AddScore(m_scoreNum);
             GameManager.instance.AddAchievemetnNum(AchievementType.ReceiveRedStar);

@@ -484,8 +484,8 @@ public class GameManager : MonoBehaviour
    
     /// <summary>
     /// Toggles the portal. Outside the award level it enters: it saves the difficulty into
-    /// oldDifficulty before switching to AwardLevel and passes 3. Inside the award level it leaves,
-    /// restores oldDifficulty and passes that value as an int.
+    /// oldDifficulty before switching to AwardLevel and passes AwardLevel as an int. Inside the
+    /// award level it leaves, restores oldDifficulty and passes that value as an int.
     /// </summary>
     public void SetTriggerTransportDoor_Award()
     {
@@ -509,7 +509,7 @@ public class GameManager : MonoBehaviour
             // Must run before the overwrite below, or the way back would restore AwardLevel.
             oldDifficulty = endlessModeDifficulty;
             endlessModeDifficulty = EndlessModeDifficulty.AwardLevel;
-            StartCoroutine(SetDelayInitPlayerInfo(3));
+            StartCoroutine(SetDelayInitPlayerInfo((int)EndlessModeDifficulty.AwardLevel));
         }
         else
         {

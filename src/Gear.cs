@@ -13,7 +13,7 @@ public class Gear : NormalEnemyController
         // The explosion plays only on the killing hit, not on every hit.
         if (m_hp <= 0)  
         {
-            MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsFight[14], MusicType.Sound, false);
+            MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsFight[(int)MusicClipFight.SoundGearDeath], MusicType.Sound, false);
             PoolManager.Instance.SetEffectPosAndTime(m_explodeEffect, this.transform.position, 1f);
         }
     }

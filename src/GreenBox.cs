@@ -48,7 +48,7 @@ public class GreenBox : NormalEnemyController
         GameManager.instance.AddAchievemetnNum(AchievementType.DestroyGreenBox);
         if (MusicMgr.instance != null)
         {
-            MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsFight[55], MusicType.Sound, false);
+            MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsFight[(int)MusicClipFight.SoundGreenBox], MusicType.Sound, false);
         }
 
         // Expects the pooled object to have an EffectRecy; the effect returns to the pool after 1

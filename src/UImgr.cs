@@ -518,27 +518,27 @@ public class UImgr : MonoBehaviour
     private void SetInitDatas()
     {
 
-        // Item 4's count encodes progress as unlocked levels plus one, and curLevelId is count
+        // The Level item's count encodes progress as unlocked levels plus one, and curLevelId is count
         // minus 1. Unlocking all levels sets the count to exactly 26 (normalLevelCount + 1),
         // giving curLevelId 25, and turns the guide off.
         if (unlockAllLevel)
         {
-            int val = LItemManager.Instance.GetItem(4).Count;
+            int val = LItemManager.Instance.GetItem((int)ItemID.Level).Count;
             if (val != normalLevelCount + 1)
             {
-                LItemManager.Instance.AddItem(4, normalLevelCount + 1 - val);
+                LItemManager.Instance.AddItem((int)ItemID.Level, normalLevelCount + 1 - val);
             }
             instance._isNeedGuide = false;
             instance.guideIndex = GuideIndex.None;
         }
-        else if ((int)guideIndex == 0 && LItemManager.Instance.GetItem(4).Count == 0)
+        else if (guideIndex == GuideIndex.FirstStep && LItemManager.Instance.GetItem((int)ItemID.Level).Count == 0)
         {
             // A new player has level 1 unlocked.
-            LItemManager.Instance.AddItem(4, 2);
+            LItemManager.Instance.AddItem((int)ItemID.Level, 2);
         }
         //当前关卡的赋值
-        curLevelId = LItemManager.Instance.GetItem(4).Count - 1;
-        Debug.Log(LItemManager.Instance.GetItem(4).Count - 1);
+        curLevelId = LItemManager.Instance.GetItem((int)ItemID.Level).Count - 1;
+        Debug.Log(LItemManager.Instance.GetItem((int)ItemID.Level).Count - 1);
         // The old rank is set to the current rank at start, so the first rank comparison after
         // start shows no change.
         RankDataMgr.instance.oldRankLevel = RankDataMgr.instance.curRankLevel;
@@ -789,7 +789,7 @@ public class UImgr : MonoBehaviour
     /// </summary>
     public void SetExecuteEscAction()
     {
-        MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsUI[3], MusicType.Sound);
+        MusicMgr.instance.SetPlayMusic(MusicMgr.instance.audioClipsUI[(int)MusicClipUI.SoundBack], MusicType.Sound);
 
         // With only the root panel left, or nothing registered to undo, the back key ends the game
         // through the SDK instead of closing a panel.
@@ -1041,27 +1041,27 @@ public class UImgr : MonoBehaviour
         // fragments.
         if (payitem.priceInFragments != null && payitem.priceInFragments[0].Count > 0)
         {
-            GameHelper.SetSprite(priceimg, LItemManager.Instance.GetItem(1).spriteName);
+            GameHelper.SetSprite(priceimg, LItemManager.Instance.GetItem((int)ItemID.Diamond).spriteName);
             pricetext.text = "" + payitem.priceInFragments[0].Count;
             priceimg.transform.SetSiblingIndex(0);
         }
         if (payitem.priceInCoin > 0)
         {
-            GameHelper.SetSprite(priceimg, LItemManager.Instance.GetItem(2).spriteName);
+            GameHelper.SetSprite(priceimg, LItemManager.Instance.GetItem((int)ItemID.Coin).spriteName);
             pricetext.text = "" + payitem.priceInCoin;
             priceimg.transform.SetSiblingIndex(0);
         }
 
         if (payitem.priceInDiamond > 0)
         {
-            GameHelper.SetSprite(priceimg, LItemManager.Instance.GetItem(1).spriteName);
+            GameHelper.SetSprite(priceimg, LItemManager.Instance.GetItem((int)ItemID.Diamond).spriteName);
             pricetext.text = "" + payitem.priceInDiamond;
             priceimg.transform.SetSiblingIndex(0);
         }
 
         if (payitem.priceInRMB > 0)
         {
-            GameHelper.SetSprite(priceimg, LItemManager.Instance.GetItem(3).spriteName);
+            GameHelper.SetSprite(priceimg, LItemManager.Instance.GetItem((int)ItemID.Rmb).spriteName);
             if (pricenumber == null || pricenumber.Length == 0)
             {
                 pricetext.text = "" + payitem.priceInRMB;
