@@ -75,7 +75,7 @@ public class GroundManager : MonoBehaviour
                 Debug.LogError("Road not found: " + m_roadNames[i]);
                 continue;
             }
-            GameObject roadObj = Instantiate(prefab) as GameObject;
+            GameObject roadObj = Instantiate(prefab);
             roadObj.transform.SetParent(transform);
             roadObj.transform.position = pos;
             Road road = roadObj.GetComponent<Road>();

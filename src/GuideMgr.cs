@@ -157,7 +157,7 @@ public class GuideMgr : MonoBehaviour
             Debug.Log("找不到UI界面 '" + panelName + "'");
         }
 
-        GameObject guideObj = GameObject.Instantiate(_guideUI) as GameObject;
+        GameObject guideObj = GameObject.Instantiate(_guideUI);
         // Anchors are 0..1 with a zero sizeDelta, so the overlay stretches to fill the whole
         // panel.
         guideObj.transform.parent = panelTrans.transform;
@@ -231,7 +231,7 @@ public class GuideMgr : MonoBehaviour
         // have been shown since the last stage reset.
         if (_guideContexts != null && _currentGuideIndex < _guideContexts.Length && panelName.Contains(_guideContexts[_currentGuideIndex]._panelName) && !_panelHasShow.ContainsKey(_guideContexts[_currentGuideIndex]._panelName))
         {
-            GameObject guideObj = Instantiate(_guideUI) as GameObject;
+            GameObject guideObj = Instantiate(_guideUI);
             guideObj.transform.parent = obj.transform;
             RectTransform rectt = guideObj.GetComponent<RectTransform>();
             rectt.anchorMax = Vector2.one;

@@ -251,7 +251,7 @@ public class PlayerControl : MonoBehaviour
         if (prefab == null)
             return;
 
-        GameObject petObj = Instantiate(prefab) as GameObject;
+        GameObject petObj = Instantiate(prefab);
         currentPet = petObj.GetComponent<Pet>();
         currentPet.m_owner = transform;
         petObj.transform.position = transform.position + currentPet.m_offset;
@@ -267,7 +267,7 @@ public class PlayerControl : MonoBehaviour
             return;
 
         Mount old = m_mount;
-        GameObject mountObj = Instantiate(prefab) as GameObject;
+        GameObject mountObj = Instantiate(prefab);
         mountObj.transform.SetParent(transform, false);
         mountObj.transform.localPosition = Vector3.zero;
         m_mount = mountObj.GetComponent<Mount>();

@@ -44,8 +44,7 @@ public class VideoPlayManager : MonoBehaviour {
             // granted immediately.
             if (Application.platform != RuntimePlatform.WindowsEditor)
             {
-                int repostion = position;
-                GMGSDK.ShowAdAndVideo(repostion, (issuccess, type, code, remaintime) =>
+                GMGSDK.ShowAdAndVideo(position, (issuccess, type, code, remaintime) =>
                 {
                     // Callbacks for other ad types are ignored and do not resume time or music.
                     if (type != PushType.Video)
@@ -119,15 +118,15 @@ public class VideoPlayManager : MonoBehaviour {
 
     void ReadData()
     {
-        string noWData = PlayerPrefs.GetString(SAVE_VIDEO, string.Empty);
+        string savedData = PlayerPrefs.GetString(SAVE_VIDEO, string.Empty);
         // Only when nothing is saved is the count reset to the maximum.
-        if (noWData == string.Empty)
+        if (savedData == string.Empty)
         {
             remainNum = (int[])MAX_NUM_EVERY.Clone();
         }
         else
         {
-            remainNum = System.Array.ConvertAll(noWData.Split(','), int.Parse);
+            remainNum = System.Array.ConvertAll(savedData.Split(','), int.Parse);
         }
     }
 }
