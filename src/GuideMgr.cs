@@ -19,7 +19,7 @@ public class GuideMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Not read by the code shown here; the gating uses the UImgr flags instead.
+    /// Not read; the gating uses the UImgr flags instead.
     /// </summary>
     public bool _isNeedGuide = true;
 
@@ -55,10 +55,7 @@ public class GuideMgr : MonoBehaviour
     [HideInInspector]
     public bool _disControl = false;   // 指导的时候禁用操作（包括结束后冲刺不能用）
 
-    /// <summary>
-    /// Despite its name, this returns the current guide step index, not a finger.
-    /// </summary>
-    public int GetCurrentFinger()
+    public int GetCurrentGuideIndex()
     {
         return _currentGuideIndex;
     }

@@ -40,7 +40,7 @@ public class GuideTests : GameFixture
         Assert.True(g._fingerObj.activeInHierarchy);
         Assert.Same(btn.transform, g._fingerObj.transform.parent);
         Press("UImgr/WeaponPanel(Clone)/BtnOneKeyFullLevel");
-        Assert.Equal(1, Guide.GetCurrentFinger());
+        Assert.Equal(1, Guide.GetCurrentGuideIndex());
         Assert.Empty(errors);
     }
 
@@ -104,7 +104,7 @@ public class GuideTests : GameFixture
         Assert.False(g._blackBackground.activeSelf);
         Assert.False(g._btnClickToNext.transform.parent.gameObject.activeSelf);
         Press("UImgr/WeaponPanel(Clone)/BtnOneKeyFullLevel");
-        Assert.Equal(4, Guide.GetCurrentFinger());
+        Assert.Equal(4, Guide.GetCurrentGuideIndex());
         Assert.Empty(errors);
     }
 
@@ -274,14 +274,14 @@ public class GuideTests : GameFixture
     public void SavedStepIsReadBackAfterARestartAndAFirstRunStartsAtZero()
     {
         Build();
-        Assert.Equal(0, Guide.GetCurrentFinger());
+        Assert.Equal(0, Guide.GetCurrentGuideIndex());
         Assert.True(PlayerPrefs.HasKey("guideIndex"));
         Guide.CurGuideComplet();
         Build();
-        Assert.Equal(0, Guide.GetCurrentFinger());
+        Assert.Equal(0, Guide.GetCurrentGuideIndex());
         Guide.CurGuideComplet();
         Guide.CurStageGuideComplet();
         Build();
-        Assert.Equal(1, Guide.GetCurrentFinger());
+        Assert.Equal(1, Guide.GetCurrentGuideIndex());
     }
 }
