@@ -203,17 +203,23 @@ namespace UnityEngine
     {
         static Dictionary<string, int> s_layers;
 
-        // The layers listed in <appdir>/ProjectSettings/TagManager.txt ("index name" lines), else -1.
+        // The layers of <appdir>/ProjectSettings/TagManager.asset, Unity's settings file: a name's
+        // index in its "layers:" list, else -1.
         public static int NameToLayer(string layerName)
         {
             if (s_layers == null)
             {
                 s_layers = new Dictionary<string, int>();
-                foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "TagManager.txt")))
+                int index = -1;
+                foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "TagManager.asset")))
                 {
                     string l = line.Trim();
-                    int sp = l.IndexOf(' ');
-                    if (sp > 0 && int.TryParse(l.Substring(0, sp), out int index)) s_layers.TryAdd(l.Substring(sp + 1).Trim(), index);
+                    if (l == "layers:") { index = 0; continue; }
+                    if (index < 0) continue;
+                    if (!l.StartsWith("-")) break;
+                    string name = l.Substring(1).Trim();
+                    if (name.Length > 0) s_layers.TryAdd(name, index);
+                    index++;
                 }
             }
             return s_layers.TryGetValue(layerName, out int layer) ? layer : -1;
